@@ -129,6 +129,7 @@ public class Game2 : MonoBehaviour
         Purchases.Initialize();
         Profile.Initialize();
         Analytics.Initialize();
+        NotifHH.CheckNotif();
 
         interfac.gameObject.SetActive(true);
 
@@ -556,7 +557,7 @@ public class Game2 : MonoBehaviour
             pc = Profile.currentProfile.RefreshRecord(currentLevel.index, endReason == EndReason.Ended, roundsDone, levelTime, errors);
         }
         else if (currentLevel.id == "survival")
-            CloseSurvival();
+            pc = CloseSurvival();
         else if (currentLevel.id == "z_survival")
             CloseZen();
         else if (currentLevel.id == "battle")
@@ -568,7 +569,7 @@ public class Game2 : MonoBehaviour
             // Evaluated as _death || (no stars && not tutorial). Zen and duel games show neither
             // animation.
             if (_death || CalcPoints() <= 0 && !currentLevel.isTutorial) {
-                ExitLoseAnim.Show();
+                ExitLoseAnim.Show(pc == Record.RecordSyncResult.BestNew);
                 MelvovexAudio.WEvent("game_end_lose", 0, 1, 1);
             } else {
                 ExitWinAnim.Show(pc == Record.RecordSyncResult.BestNew);

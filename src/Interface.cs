@@ -1,6 +1,6 @@
 using System;
 using SecPlayerPrefs;
-using Drawing;
+using static Drawing;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,6 +30,7 @@ public class Interface : MonoBehaviour
 	public PopupPreLevel popupPreLevel2;
 	public PopupResult popupResult;
 	public PopupBattleResult popupBattleResult;
+	public PopupPremReward popupPremReward;
 	public Credits credits;
 	public Transform p1Area,p2Area,mountains;
 	public Color menuBackgroundColor;

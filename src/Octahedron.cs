@@ -358,7 +358,7 @@ public static class Octahedron
 
                      foreach (DataSnapshot child in snapshot.Children)
                      {
-                         if (child.Key == Identifier.unique)
+                         if (child.Key == Helpers.uniqueID)
                          {
                              includes = true;
                          }
@@ -369,7 +369,7 @@ public static class Octahedron
                      {
                          Dictionary<string, object> childUpdates = new Dictionary<string, object>();
 
-                         childUpdates["/users/" + id.content + "/devices/" + Identifier.unique] = DateTime.UtcNow.ToString();
+                         childUpdates["/users/" + id.content + "/devices/" + Helpers.uniqueID] = DateTime.UtcNow.ToString();
 
                          reference.UpdateChildrenAsync(childUpdates).ContinueWith(task2 =>
                          {

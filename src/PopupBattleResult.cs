@@ -116,7 +116,7 @@ public class PopupBattleResult : PopUp
 
     public void Back()
     {
-        WoloAudio.WEvent("click_negative");
+        MelvovexAudio.WEvent("click_negative");
         onBattle = false;
         // Clean-up runs inside the veil callback so the board is torn down while the screen is
         // covered.
@@ -132,12 +132,12 @@ public class PopupBattleResult : PopUp
 
     public void Retry()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Interface.instance.StartUberveil(0.5f, 0.5f, ifcIngame.instance.pallete1[0], delegate ()
         {
             Hide(true);
             Game2.instance.Clean();
-            WoloAudio.WEvent("enter_game");
+            MelvovexAudio.WEvent("enter_game");
             Game2.instance.SetupMultiplayerTutorial();
             Interface.instance.UpdateVisible();
         }

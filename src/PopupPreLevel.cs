@@ -164,7 +164,7 @@ public class PopupPreLevel : PopUp {
         }
 
         Analytics.PreLevelButton(Analytics.PrelevelButtons.Continue);
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Hide();
     }
 
@@ -177,7 +177,7 @@ public class PopupPreLevel : PopUp {
 
         Analytics.PreLevelButton(Analytics.PrelevelButtons.Back);
         ifcIngame.instance.Quit();
-        WoloAudio.WEvent("return_to_menu");
+        MelvovexAudio.WEvent("return_to_menu");
         Hide();
     }
 

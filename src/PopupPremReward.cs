@@ -79,7 +79,7 @@ public class PopupPremReward : PopUp
             return;
         }
 
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Hide();
         // Unpauses only through Continue, which a veil tap also calls.
         Game2.instance.UnPause();

@@ -92,7 +92,7 @@ public class PopupResult : PopUp {
 
             // Shows text 9 when this run ties or sets the record, text 8 otherwise; rec.time is
             // shown either way.
-            if (rec.Compare(Game2.instance.roundsDone, Game2.instance.levelTime) == Record.RecordSyncResult.BestNew || rec.Compare(Game2.instance.roundsDone, Game2.instance.levelTime) == Record.RecordSyncResult.Same)
+            if (rec.Compare(Game2.instance.roundsDone, Game2.instance.levelTime, Game2.instance.errors) == Record.RecordSyncResult.BestNew || rec.Compare(Game2.instance.roundsDone, Game2.instance.levelTime, Game2.instance.errors) == Record.RecordSyncResult.Same)
             {
                 best.Set(Localization.GetText(9) + " " + FormatTime(rec.time));
             }
@@ -264,7 +264,7 @@ public class PopupResult : PopUp {
         HideTip();
         
 
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         endAction = EndAction.Continue;
         Record rec = Profile.currentProfile.records[Game2.instance.currentLevel.index];
         
@@ -336,12 +336,12 @@ public class PopupResult : PopUp {
         HideTip();
         if (_sound)
         {
-            WoloAudio.WEvent("click_negative");
-            WoloAudio.WEvent("click_positive");
+            MelvovexAudio.WEvent("click_negative");
+            MelvovexAudio.WEvent("click_positive");
         }
         
         endAction = EndAction.Back;
-        WoloAudio.WEvent("return_to_menu");
+        MelvovexAudio.WEvent("return_to_menu");
 
         Interface.instance.StartUberveil(0.5f, 0.5f, ifcIngame.instance.pallete1[0], delegate ()
         {
@@ -357,7 +357,7 @@ public class PopupResult : PopUp {
             return;
         }
         HideTip();
-        WoloAudio.WEvent("click_negative");
+        MelvovexAudio.WEvent("click_negative");
         endAction = EndAction.Repeat;
         Hide();
         IfcZone.StartLevel(Interface.instance.lastLevelClicked);

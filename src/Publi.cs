@@ -31,7 +31,7 @@ public static class Publi
             // Es per lo del volum de la musica
             onVideo = true;
             if (Options.music.content)
-                WoloAudio.musicVolume = 0f;
+                MelvovexAudio.musicVolume = 0f;
         }
     }
 
@@ -72,6 +72,10 @@ public static class Publi
             Record r = Profile.currentProfile.records[Game2.instance.currentLevel.index];
             Options.hints.SetValue(true);
             Analytics.GotHints(r.id, r.tries);
+
+            // The reward notice shows over the paused level.
+            if (Game2.instance.inGame)
+                Interface.instance.popupPremReward.Show(false);
         }
     }
 

@@ -178,6 +178,12 @@ public class Purchases : MonoBehaviour, IStoreListener
 			{
 				Interface.instance.premium.HidePurchase();
 			}
+
+			// Bought from the pause panel: the premium notice shows over the level.
+			if (Game2.instance.inGame)
+			{
+				Interface.instance.popupPremReward.Show(true);
+			}
 		}
 
 		return PurchaseProcessingResult.Complete;

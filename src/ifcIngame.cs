@@ -1,5 +1,5 @@
 using UnityEngine;
-using Drawing;
+using static Drawing;
 using UnityEngine.UI;
 
 /// <summary>

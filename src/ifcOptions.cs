@@ -84,7 +84,7 @@ public class ifcOptions : PopUp {
     {
         Options.sound.SetValue(!Options.sound.content);
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.Sound);
     }
 
@@ -92,7 +92,7 @@ public class ifcOptions : PopUp {
     {
         Options.music.SetValue(!Options.music.content);
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.Music);
     }
 
@@ -100,7 +100,7 @@ public class ifcOptions : PopUp {
     {
         Options.gCenter.SetValue(!Options.gCenter.content);
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.GCenter);
     }
 
@@ -108,7 +108,7 @@ public class ifcOptions : PopUp {
     {
         Options.colorHelp.SetValue(!Options.colorHelp.content);
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.ColorHelp);
     }
 
@@ -116,7 +116,7 @@ public class ifcOptions : PopUp {
     {
         Options.lefty.SetValue(!Options.lefty.content);
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.Lefty);
     }
 
@@ -126,7 +126,7 @@ public class ifcOptions : PopUp {
         // Zone buttons show 3 stars under notime, so they are redrawn with it.
         IfcZone.RefreshAll();
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.NoTime);
     }
 
@@ -134,7 +134,7 @@ public class ifcOptions : PopUp {
     {
         Options.hints.SetValue(!Options.hints.content);
         Refresh();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.Tips);
     }
 
@@ -143,7 +143,7 @@ public class ifcOptions : PopUp {
         Options.notifs.SetValue(!Options.notifs.content);
         Refresh();
         NotifHH.CheckNotif();
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Analytics.OptionsButton(Analytics.OptionsButtons.Tips);
     }
 
@@ -156,7 +156,7 @@ public class ifcOptions : PopUp {
 
     public void Quit()
     {
-        WoloAudio.WEvent("click_negative");
+        MelvovexAudio.WEvent("click_negative");
         Application.Quit();
         Analytics.OptionsButton(Analytics.OptionsButtons.Quit);
     }
@@ -168,7 +168,7 @@ public class ifcOptions : PopUp {
     /// </summary>
     public void Language(int _language)
     {
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         Code.instance.Hide();
         Options.language.SetValue(_language);
         Localization.Initialize();
@@ -435,7 +435,7 @@ public class ifcOptions : PopUp {
             },
             ifcRate.RateType.Opciones);
         Analytics.OptionsButton(Analytics.OptionsButtons.RateUs);
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
     }
 
     public void OpenFacebook()
@@ -451,7 +451,7 @@ public class ifcOptions : PopUp {
     public static void SOpenFacebook()
     {
         Interface.instance.StartCoroutine(OpenFacebookPage());
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
     }
 
     public void OpenTwitter()
@@ -463,7 +463,7 @@ public class ifcOptions : PopUp {
     public static void SOpenTwitter()
     {
         Interface.instance.StartCoroutine(OpenTwitterPage());
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
     }
 
     public void MoreGames()
@@ -475,46 +475,46 @@ public class ifcOptions : PopUp {
     public static void SMoreGames()
     {
         Application.OpenURL(moreWeb);
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
     }
 
     public void Credits()
     {
         Interface.instance.Credits();
         Analytics.OptionsButton(Analytics.OptionsButtons.Credits);
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
     }
 
     public void Codes()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         codes.Show();
         Analytics.OptionsButton(Analytics.OptionsButtons.Code);
     }
 
     public void Restore()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Purchases.instance.RestorePurchases();
         Analytics.OptionsButton(Analytics.OptionsButtons.Code);
     }
 
     public void OpenLeaderboards()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Ranking.OpenRanking();
         Analytics.OptionsButton(Analytics.OptionsButtons.Ranking);
     }
 
     public void OpenLeaderboardsZen()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Ranking.OpenRankingZen();
     }
 
     public void OpenAchievements()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Ranking.OpenAchievements();
         Analytics.OptionsButton(Analytics.OptionsButtons.Achievement);
     }

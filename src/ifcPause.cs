@@ -159,7 +159,7 @@ public class ifcPause : MonoBehaviour {
     {
         Options.hints.SetValue(!Options.hints.content);
         hintToggle.SetActive(Options.hints.content);
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         hintText.color = Options.hints.content ? Color.white : new Color(1f, 1f, 1f, 0.7f);
     }
 
@@ -173,7 +173,7 @@ public class ifcPause : MonoBehaviour {
         Options.music.SetValue(state);
         Options.sound.SetValue(state);
         colorhToggle.SetActive(!state);
-        WoloAudio.WEvent("click_alternate");
+        MelvovexAudio.WEvent("click_alternate");
         colorhText.color = !state ? Color.white : new Color(1f, 1f, 1f, 0.7f);
     }
 
@@ -219,7 +219,7 @@ public class ifcPause : MonoBehaviour {
 
     public void SeeVideo()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         if (Publi.ready && Application.internetReachability != NetworkReachability.NotReachable)
         {
             Publi.ShowRewardedAd();
@@ -228,7 +228,7 @@ public class ifcPause : MonoBehaviour {
 
     public void Purchase()
     {
-        WoloAudio.WEvent("click_positive");
+        MelvovexAudio.WEvent("click_positive");
         Purchases.instance.TryPurchase("symmetria.spremium3");
     }
 

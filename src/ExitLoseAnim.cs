@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// End of a lost level or run: a wave in the wrong-cell colour with the header and footer kept
+/// up, then the result through ExitWinAnim.ShowResult. Game2.Update steps it.
+/// </summary>
+public static class ExitLoseAnim
+{
+    public static bool running;
+    public static bool lockUpBar;
+
+    static float time;
+    static bool newBest;
+
+    public static void Show(bool _newBest = false)
+    {
+        newBest = _newBest;
+        time = ExitWinAnim.duration;
+        running = true;
+        lockUpBar = true;
+        ifcIngame.instance.FullWave(ifcIngame.instance.GetCorrection(), 0, ExitWinAnim.duration);
+    }
+
+    public static void DoStep(float _dt)
+    {
+        time -= _dt;
+        if (time <= 0)
+        {
+            running = false;
+            lockUpBar = false;
+            ExitWinAnim.ShowResult(false, newBest);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stands in for the cloud service's Firebase.FirebaseApp: the default app, which only keeps the
+// database address it is given (see FirebaseEditorExtensions); nothing is ever dialled.
+namespace Firebase
+{
+    public sealed class FirebaseApp
+    {
+        static FirebaseApp defaultInstance = new FirebaseApp();
+
+        public static FirebaseApp DefaultInstance { get { return defaultInstance; } }
+
+        internal string databaseUrl;
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for UnityEngine.Purchasing.IStoreExtension (billing package).
+namespace UnityEngine.Purchasing
+{
+    public interface IStoreExtension
+    {
+    }
+}

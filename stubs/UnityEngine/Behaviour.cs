@@ -1,0 +1,24 @@
+// Stands in for the engine's UnityEngine.Behaviour: a component that can be enabled and disabled.
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        internal bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                EngineDriver.RefreshComponent(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return isEnabled && !destroyed && owner != null && owner.activeInHierarchy; }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for the engine's UnityEngine.NetworkReachability (kind of internet connection).
+namespace UnityEngine
+{
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+}

@@ -1,0 +1,14 @@
+// Stands in for the engine's UnityEngine.RuntimePlatform (where the game runs).
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+}

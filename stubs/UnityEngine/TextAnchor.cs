@@ -1,0 +1,16 @@
+// Stands in for the engine's UnityEngine.TextAnchor (text alignment).
+namespace UnityEngine
+{
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight
+    }
+}
