@@ -14,6 +14,8 @@ public static class PlayerScene
     public const float cameraSize = 8f;
     // Level map units per world unit (the map is scaled by its inverse).
     public const float mapUnits = 45f;
+    // Units of the HUD and the options panel per world unit.
+    public const float hudUnits = 45f;
     const float zoneDistance = 674.4993f;
 
     public static Game2 game;
@@ -147,8 +149,10 @@ public static class PlayerScene
         BuildMenu(f, mapRoot);
         BuildMap(f, mapRoot);
 
+        // Interface keeps the map at the options' x less this start x, which must be positive.
         GameObject optionsRoot = Node("optionsRoot", t);
-        optionsRoot.transform.position = new Vector3(6, 0, 0);
+        optionsRoot.transform.position = new Vector3(0.01f, 0, 0);
+        optionsRoot.transform.localScale = Vector3.one / hudUnits;
         f.options = BuildOptions(optionsRoot.transform);
         Button options = Btn("options", t, f.GoOptions);
         overVeil.Add(options);
@@ -350,6 +354,7 @@ public static class PlayerScene
     {
         // Named "ingame": Game2 finds "ingame/banner" under the Interface object.
         ifcIngame g = Comp<ifcIngame>("ingame", _parent);
+        g.transform.localScale = Vector3.one / hudUnits;
         AddScreen("ingame", g.gameObject);
         Transform t = g.transform;
         g.pallete1 = Colors(0.1f, 0.1f, 0.15f, 0.2f, 0.2f, 0.3f, 0.3f, 0.3f, 0.4f, 1, 1, 1, 0.25f, 0.25f, 0.35f, 0.9f, 0.9f, 0.9f, 0.2f, 0.2f, 0.3f, 0.9f, 0.5f, 0.3f, 0.9f, 0.9f, 0.9f);
@@ -430,7 +435,10 @@ public static class PlayerScene
 
     static ifcPause BuildPause(ifcIngame _hud)
     {
-        ifcPause p = Comp<ifcPause>("pause", _hud.transform);
+        // The panel hangs from the top of the screen.
+        Transform top = Node("top", _hud.transform).transform;
+        top.localPosition = new Vector3(0, cameraSize * hudUnits, 0);
+        ifcPause p = Comp<ifcPause>("pause", top);
         p.gameObject.AddComponent<RectTransform>();
         AddScreen("pause", p.gameObject);
         Transform t = p.transform;

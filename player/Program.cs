@@ -104,15 +104,24 @@ public static class Program
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("commands: click NAME, tap X Y, swipe X1 Y1 X2 Y2, key escape, wait SECONDS, show, quit");
+                    Usage();
                     break;
             }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Usage();
         }
         catch (Exception e)
         {
             Console.WriteLine("[exception] " + e);
         }
         return true;
+    }
+
+    static void Usage()
+    {
+        Console.WriteLine("commands: click NAME, tap X Y, swipe X1 Y1 X2 Y2, key escape, wait SECONDS, show, quit");
     }
 
     static void Click(string _name)

@@ -44,13 +44,8 @@ public static class ScenePrinter
         {
             return;
         }
-        // Map parts beside the shown zone are off screen.
-        if (_t.parent != null && Under(_t, PlayerScene.ui.zonesTslide) && Mathf.Abs(_t.position.x) > PlayerScene.cameraSize)
-        {
-            return;
-        }
         Text text = _t.GetComponent<Text>();
-        if (text != null && text.text.Length > 0)
+        if (text != null && text.text.Length > 0 && OnScreen(_t))
         {
             _texts.Add(text.text.Replace("\n", " / "));
         }
@@ -60,16 +55,13 @@ public static class ScenePrinter
         }
     }
 
-    static bool Under(Transform _t, Transform _ancestor)
+    /// <summary>
+    /// Within the camera's view: slid-out panels, hidden bars and the map's other zones are not.
+    /// </summary>
+    static bool OnScreen(Transform _t)
     {
-        for (Transform p = _t.parent; p != null; p = p.parent)
-        {
-            if (p == _ancestor)
-            {
-                return true;
-            }
-        }
-        return false;
+        Vector3 v = Camera.main.WorldToViewportPoint(_t.position);
+        return v.x > -0.05f && v.x < 1.05f && v.y > -0.03f && v.y < 1.03f;
     }
 
     static bool IsScreen(GameObject _go)
@@ -128,7 +120,7 @@ public static class ScenePrinter
     /// </summary>
     static bool Pressable(Button _b)
     {
-        if (!_b.gameObject.activeInHierarchy || !_b.interactable)
+        if (!_b.gameObject.activeInHierarchy || !_b.interactable || !OnScreen(_b.transform))
         {
             return false;
         }

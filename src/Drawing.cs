@@ -277,7 +277,11 @@ public class Drawing
         }
         else if (mines)
         {
-            if (m != 0) c.rstate = m;
+            if (m != 0)
+            {
+                if (c.rstate != m) ++sPoints;
+                c.rstate = m;
+            }
             else
             {
                 int n = 0;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// End of a lost level or run: a wave in the wrong-cell colour with the header and footer kept
 /// up, then the result through ExitWinAnim.ShowResult. Game2.Update steps it.

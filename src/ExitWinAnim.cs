@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// End of a won level or run: a wave over the boards with the header and footer kept up, then the
 /// result screen. Game2.Update steps it.

@@ -34,7 +34,7 @@ public class PopupPremReward : PopUp
         maxTimeTransition = 1f;
         maxTimeTransitionExit = maxTimeTransition;
 
-        mainText.Set(Localization.GetText("interface", mode ? 62 : 61));
+        mainText.Set(Localization.GetText("interface", mode ? 64 : 63));
 
         novaCrown.SetActive(mode);
         novaScepter.SetActive(mode);

@@ -90,7 +90,7 @@ public class Sym
     }
 
     /// <summary>
-    /// Column and row (0 or 1, row 1 is the upper one) of a board in its display's grid.
+    /// Column and row of a board in its display's grid (column 0 the leftmost, row 0 the lowest).
     /// </summary>
     public void Cell(Position _position, out int _col, out int _row)
     {

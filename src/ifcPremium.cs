@@ -22,9 +22,6 @@ public class ifcPremium : PopUp
 
     public LocalizedText buyLabel;
 
-    [HideInInspector]
-    public PremiumOrigin origin;
-
     Action onClose;
 
     /// <summary>
@@ -33,7 +30,6 @@ public class ifcPremium : PopUp
     public void Show(Action _onClose, PremiumOrigin _origin, bool _forced = false)
     {
         onClose = _onClose;
-        origin = _origin;
         if (_forced)
         {
             PopupResult.PremShown();

@@ -13,9 +13,6 @@ public class ifcRate : PopUp
         Opciones
     }
 
-    [HideInInspector]
-    public RateType type;
-
     Action onClose;
 
     /// <summary>
@@ -24,7 +21,6 @@ public class ifcRate : PopUp
     public void Show(Action _onClose, RateType _type)
     {
         onClose = _onClose;
-        type = _type;
         if (_type == RateType.Forzado)
         {
             PopupResult.enteredRate = true;

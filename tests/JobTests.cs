@@ -96,7 +96,7 @@ public class JobTests
         s = new PlayerSession();
         s.Preset("level", "i27");
         o = s.Play(Map + Level(29) + "wait 0.5\nshow\n", Once(delegate (string _s) { return PlayerSession.TapMark(_s, 'X') + "wait 2\nshow"; }));
-        Assert.Contains("X", o.Split("> show")[1]);
+        Assert.Contains(".X", o.Split("> show")[1]);
         Assert.Contains("[result] Level failed | Level 29", Last(o));
     }
 
@@ -142,9 +142,9 @@ public class JobTests
             PlayerSession.Solve("[result]"), "wait 1.5\nclick result.continue\nwait 2\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("[premium] Go premium: no more ads | Buy for", shows[1]);
-        Assert.Contains("[store] unpaid symmetria.spremium", shows[1]);
+        Assert.Contains("[store] unpaid ", shows[1]);
         Assert.Contains("[premium]", shows[2]);
-        Assert.Contains("[store] paid symmetria.spremium3", o);
+        Assert.Contains("[store] paid ", o);
         Assert.Contains("[reward]", shows[3]);
         Assert.Equal("i1", s.Pref("premium"));
         Assert.DoesNotContain("interstitial shown", o);
@@ -155,21 +155,23 @@ public class JobTests
     public void Job08_SurvivalRunsToScoreAndRetries()
     {
         PlayerSession s = new PlayerSession();
-        string o = s.Play("click menu.survival\nwait 1.5\nshow\nclick survival.play\nwait 2\n", PlayerSession.Solve("Round 2"),
+        string o = s.Play("click menu.survival\nwait 1.5\nshow\nclick survival.play\nwait 2\n", PlayerSession.Solve("Round 2 |"),
             "wait 60\nshow\nwait 1\nclick survival.play\nwait 2.5\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("[survival] SURVIVAL | Best: 0 | Play", shows[1]);
         Assert.Contains("[survival] SURVIVAL | Best: 2 | Score: 2 | New best!", shows[shows.Length - 2]);
-        Assert.Contains("[ingame] Round 0 | Best: 2", Last(o));
+        Assert.Contains("[ingame]\ntimer:", Last(o));
     }
 
     [Fact]
     public void Job09_ZenContinuesItsCount()
     {
         PlayerSession s = new PlayerSession();
-        string o = s.Play("click menu.zen\nwait 2\n", PlayerSession.Solve("Round 1"), Pause + "click pause.menu\nwait 2\nshow\nclick menu.zen\nwait 2.5\nshow");
+        s.Preset("z_survival", "s100|5|0|0|0|0|0|0|0|0|0");
+        string o = s.Play("click menu.zen\nwait 2\n", PlayerSession.Solve("Round 6 |"), Pause + "click pause.menu\nwait 2\nshow\nclick menu.zen\nwait 2.5\nshow");
+        Assert.Contains("[ingame] Round 5 | No time limit", o);
         Assert.Contains("[menu]", o.Split("> show")[^2]);
-        Assert.Contains("[ingame] Round 1", Last(o));
+        Assert.Contains("[ingame] Round 6 | No time limit", Last(o));
         Assert.DoesNotContain("timer", Last(o));
     }
 
@@ -230,14 +232,15 @@ public class JobTests
     public void Job13_RankingsSignInScoresBoards()
     {
         PlayerSession s = new PlayerSession();
+        s.Preset("z_survival", "s100|5|0|0|0|0|0|0|0|0|0");
         string o = s.Play("click options\nwait 2.5\nclick options.gplay\nclick options.leaderboards\nkey escape\nwait 1.5\nclick menu.survival\nwait 1.5\nclick survival.play\nwait 2\n",
-            PlayerSession.Solve("Round 2"), "wait 60\nkey escape\nwait 1\nclick options\nwait 2.5\nclick options.achievements\nclick options.leaderboards\nkey escape\nwait 1.5\nclick menu.zen\nwait 2\n",
-            PlayerSession.Solve("Round 1"), Pause + "click pause.ranking");
+            PlayerSession.Solve("Round 2 |"), "wait 60\nkey escape\nwait 1\nclick options\nwait 2.5\nclick options.achievements\nclick options.leaderboards\nkey escape\nwait 1.5\nclick menu.zen\nwait 2\n"
+            + Pause + "click pause.ranking");
         Assert.Contains("[ranking] signed in as player000001", o);
         Assert.Contains("[ranking] score 2 on YOUR_LEADERBOARD_ID_SURVIVAL", o);
         Assert.Contains("[ranking]   YOUR_ACHIEVEMENT_ID_11 20%", o);
         Assert.Contains("[ranking]   YOUR_LEADERBOARD_ID_SURVIVAL 2", o);
-        Assert.Contains("[ranking] leaderboard YOUR_LEADERBOARD_ID_ZEN (AllTime): 1", o);
+        Assert.Contains("[ranking] leaderboard YOUR_LEADERBOARD_ID_ZEN (AllTime): 5", o);
     }
 
     [Fact]

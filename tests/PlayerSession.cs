@@ -61,7 +61,6 @@ public class PlayerSession : TextReader
                 Environment.SetEnvironmentVariable(names[i], old[i]);
             }
         }
-        File.WriteAllText("/tmp/jobs/" + new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().Name + "_" + Environment.TickCount64 + ".txt", output.ToString()); // DEBUG
         return output.ToString();
     }
 

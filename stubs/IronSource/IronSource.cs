@@ -1,7 +1,7 @@
 // Stands in for the ad network's IronSource class and its Agent. After init a rewarded video is
 // always available. loadInterstitial answers in the next engine frame (as the network answers
 // later): ready, or failed while the device is offline. Showing an ad prints it and raises its
-// events at once.
+// events in the next engine frame, once the ad has played.
 using System;
 using UnityEngine;
 
@@ -51,7 +51,7 @@ public class IronSource
         }
         interstitialReady = false;
         Console.WriteLine("[ads] interstitial shown");
-        IronSourceEvents.InterstitialAdClosed();
+        EngineDriver.After(0f, IronSourceEvents.InterstitialAdClosed);
     }
 
     public bool isRewardedVideoAvailable()
@@ -66,7 +66,10 @@ public class IronSource
             return;
         }
         Console.WriteLine("[ads] rewarded video shown");
-        IronSourceEvents.RewardedVideoAdRewarded(new IronSourcePlacement("DefaultRewardedVideo", "hints", 1));
+        EngineDriver.After(0f, delegate
+        {
+            IronSourceEvents.RewardedVideoAdRewarded(new IronSourcePlacement("DefaultRewardedVideo", "hints", 1));
+        });
     }
 
     public void onApplicationPause(bool _isPaused)

@@ -5,6 +5,5 @@ namespace UnityEngine.UI
 {
     public class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 }

@@ -9,17 +9,5 @@ namespace UnityEngine.UI
     {
         public ColorBlock colors = ColorBlock.defaultColorBlock;
         public bool interactable = true;
-        public Graphic targetGraphic;
-
-        public Image image
-        {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
-        }
-
-        public bool IsInteractable()
-        {
-            return interactable && enabled;
-        }
     }
 }

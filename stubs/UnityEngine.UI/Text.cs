@@ -6,10 +6,5 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public TextAnchor alignment = TextAnchor.UpperLeft;
-        public bool supportRichText = true;
-        public bool resizeTextForBestFit;
-        public float lineSpacing = 1f;
     }
 }

@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected string className;
 
@@ -18,10 +18,6 @@ namespace UnityEngine
         {
             if (_method == "getContentResolver") return (T)(object)new AndroidJavaObject("android.content.ContentResolver");
             throw new NotSupportedException("Java call " + className + "." + _method);
-        }
-
-        public void Call(string _method, params object[] _args)
-        {
         }
 
         public T GetStatic<T>(string _field)
@@ -38,10 +34,6 @@ namespace UnityEngine
                 return (T)(object)(string.IsNullOrEmpty(id) ? "device-0001" : id);
             }
             throw new NotSupportedException("Java call " + className + "." + _method);
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

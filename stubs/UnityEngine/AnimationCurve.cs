@@ -18,38 +18,6 @@ namespace UnityEngine
             keys = _keys ?? new Keyframe[0];
         }
 
-        public int length { get { return keys.Length; } }
-
-        public Keyframe this[int _index] { get { return keys[_index]; } }
-
-        public static AnimationCurve Linear(float _t0, float _v0, float _t1, float _v1)
-        {
-            float tan = _t1 != _t0 ? (_v1 - _v0) / (_t1 - _t0) : 0f;
-            return new AnimationCurve(new Keyframe(_t0, _v0, 0, tan), new Keyframe(_t1, _v1, tan, 0));
-        }
-
-        public static AnimationCurve EaseInOut(float _t0, float _v0, float _t1, float _v1)
-        {
-            return new AnimationCurve(new Keyframe(_t0, _v0), new Keyframe(_t1, _v1));
-        }
-
-        public int AddKey(float _time, float _value)
-        {
-            return AddKey(new Keyframe(_time, _value));
-        }
-
-        public int AddKey(Keyframe _key)
-        {
-            int i = 0;
-            while (i < keys.Length && keys[i].time < _key.time) i++;
-            Keyframe[] k = new Keyframe[keys.Length + 1];
-            Array.Copy(keys, 0, k, 0, i);
-            k[i] = _key;
-            Array.Copy(keys, i, k, i + 1, keys.Length - i);
-            keys = k;
-            return i;
-        }
-
         // Hermite interpolation between keys; clamped outside the first and last keys.
         public float Evaluate(float _time)
         {

@@ -41,27 +41,6 @@ namespace UnityEngine
             });
         }
 
-        public void PlayOneShot(AudioClip _clip)
-        {
-            PlayOneShot(_clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip _clip, float _volumeScale)
-        {
-            Print(_clip, volume * _volumeScale, false);
-        }
-
-        public void Stop()
-        {
-            playId++;
-            playing = false;
-        }
-
-        public void Pause()
-        {
-            playing = false;
-        }
-
         private void Begin(AudioClip _clip, float _volume)
         {
             playing = true;

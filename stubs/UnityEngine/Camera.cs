@@ -7,10 +7,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
 
         /// <summary>The enabled camera tagged "MainCamera", or else the first enabled camera.</summary>
         public static Camera main
@@ -30,8 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public Vector3 ViewportToWorldPoint(Vector3 _viewport)
@@ -57,16 +51,6 @@ namespace UnityEngine
         {
             Vector3 v = WorldToViewportPoint(_world);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 _screen)
-        {
-            return new Vector3(_screen.x / Screen.width, _screen.y / Screen.height, _screen.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 _viewport)
-        {
-            return new Vector3(_viewport.x * Screen.width, _viewport.y * Screen.height, _viewport.z);
         }
     }
 }

@@ -75,16 +75,6 @@ namespace UnityEngine
             if (task.IsFaulted) ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
         }
 
-        public static void ApplicationPause(bool _paused)
-        {
-            Run(delegate { SendToAll("OnApplicationPause", _paused); });
-        }
-
-        public static void ApplicationFocus(bool _focused)
-        {
-            Run(delegate { SendToAll("OnApplicationFocus", _focused); });
-        }
-
         /// <summary>Destroys every object (without calling scripts) and clears the engine's statics, for in-process tests.</summary>
         public static void Reset()
         {
@@ -179,14 +169,6 @@ namespace UnityEngine
             }
         }
 
-        private static void SendToAll(string _message, bool _value)
-        {
-            foreach (MonoBehaviour b in behaviours.ToArray())
-            {
-                if (b.isOn && !b.destroyed) Messages.Call(b, _message, _value);
-            }
-        }
-
         internal static IEnumerable<GameObject> AllObjects()
         {
             return objects.ToArray();
@@ -261,16 +243,6 @@ namespace UnityEngine
                 return;
             }
             timed.Add(new Timed { due = Time.time + _delay, repeat = _repeat, target = _target, methodName = _name, method = m });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour _target, string _name)
-        {
-            timed.RemoveAll(delegate (Timed t) { return t.target == _target && (_name == null || t.methodName == _name); });
-        }
-
-        internal static bool IsInvoking(MonoBehaviour _target, string _name)
-        {
-            return timed.Exists(delegate (Timed t) { return t.target == _target && t.methodName == _name; });
         }
 
         /// <summary>Runs an action in the frame when _delay seconds have passed (a delayed sound).</summary>

@@ -26,11 +26,6 @@ namespace UnityEngine
             components.Add(t);
         }
 
-        public GameObject(string _name, params Type[] _components) : this(_name)
-        {
-            foreach (Type t in _components) AddComponent(t);
-        }
-
         // For Instantiate: an inactive object with the given transform.
         internal GameObject(string _name, Transform _transform)
         {
@@ -55,18 +50,11 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get { return false; } }
-
         public void SetActive(bool _value)
         {
             if (active == _value) return;
             active = _value;
             EngineDriver.RefreshTree(this);
-        }
-
-        public bool CompareTag(string _tag)
-        {
-            return tag == _tag;
         }
 
         public T GetComponent<T>()
@@ -85,59 +73,6 @@ namespace UnityEngine
                 if (!c.destroyed && _type.IsInstanceOfType(c)) return c;
             }
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T _component)
-        {
-            _component = GetComponent<T>();
-            return _component != null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c is T) found.Add((T)(object)c);
-            }
-            return found.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool _includeInactive)
-        {
-            if (!_includeInactive && !activeInHierarchy) return default(T);
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform child in transform.children)
-            {
-                T t = child.gameObject.GetComponentInChildren<T>(_includeInactive);
-                if (t != null) return t;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool _includeInactive)
-        {
-            List<T> found = new List<T>();
-            CollectInChildren(found, _includeInactive);
-            return found.ToArray();
-        }
-
-        private void CollectInChildren<T>(List<T> _found, bool _includeInactive)
-        {
-            if (!_includeInactive && !activeInHierarchy) return;
-            _found.AddRange(GetComponents<T>());
-            foreach (Transform child in transform.children) child.gameObject.CollectInChildren(_found, _includeInactive);
         }
 
         public T GetComponentInParent<T>()
@@ -178,29 +113,6 @@ namespace UnityEngine
             components.Add(c);
             EngineDriver.Added(c);
             return c;
-        }
-
-        public static GameObject Find(string _name)
-        {
-            foreach (GameObject go in EngineDriver.AllObjects())
-            {
-                if (go.activeInHierarchy && go.name == _name) return go;
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string _tag)
-        {
-            foreach (GameObject go in EngineDriver.AllObjects())
-            {
-                if (go.activeInHierarchy && go.tag == _tag) return go;
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string _tag)
-        {
-            return FindWithTag(_tag);
         }
     }
 }

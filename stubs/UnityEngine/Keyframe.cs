@@ -18,13 +18,5 @@ namespace UnityEngine
             inTangent = 0f;
             outTangent = 0f;
         }
-
-        public Keyframe(float _time, float _value, float _inTangent, float _outTangent)
-        {
-            time = _time;
-            value = _value;
-            inTangent = _inTangent;
-            outTangent = _outTangent;
-        }
     }
 }

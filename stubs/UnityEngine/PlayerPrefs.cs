@@ -65,23 +65,14 @@ namespace UnityEngine
         }
 
         public static void SetInt(string _key, int _value) { Set(_key, "i" + _value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string _key, float _value) { Set(_key, "f" + _value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string _key, string _value) { Set(_key, "s" + (_value ?? "")); }
 
-        public static int GetInt(string _key) { return GetInt(_key, 0); }
-        public static float GetFloat(string _key) { return GetFloat(_key, 0f); }
         public static string GetString(string _key) { return GetString(_key, ""); }
 
         public static int GetInt(string _key, int _default)
         {
             string v = Get(_key, 'i');
             return v == null ? _default : int.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static float GetFloat(string _key, float _default)
-        {
-            string v = Get(_key, 'f');
-            return v == null ? _default : float.Parse(v, CultureInfo.InvariantCulture);
         }
 
         public static string GetString(string _key, string _default)
@@ -93,17 +84,6 @@ namespace UnityEngine
         public static bool HasKey(string _key)
         {
             return Values.ContainsKey(_key);
-        }
-
-        public static void DeleteKey(string _key)
-        {
-            if (Values.Remove(_key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void Save()

@@ -27,11 +27,6 @@ namespace UnityEngine
             return AngleAxis(_y, Vector3.up) * AngleAxis(_x, Vector3.right) * AngleAxis(_z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 _euler)
-        {
-            return Euler(_euler.x, _euler.y, _euler.z);
-        }
-
         public static Quaternion AngleAxis(float _angle, Vector3 _axis)
         {
             Vector3 n = _axis.normalized;
@@ -90,60 +85,6 @@ namespace UnityEngine
             return q;
         }
 
-        public static float Angle(Quaternion _a, Quaternion _b)
-        {
-            float d = Math.Min(Math.Abs(_a.x * _b.x + _a.y * _b.y + _a.z * _b.z + _a.w * _b.w), 1f);
-            return (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
-        }
-
-        public static Quaternion Lerp(Quaternion _a, Quaternion _b, float _t)
-        {
-            _t = Mathf.Clamp01(_t);
-            float sign = _a.x * _b.x + _a.y * _b.y + _a.z * _b.z + _a.w * _b.w < 0 ? -1f : 1f;
-            Quaternion q = new Quaternion(_a.x + (sign * _b.x - _a.x) * _t, _a.y + (sign * _b.y - _a.y) * _t,
-                _a.z + (sign * _b.z - _a.z) * _t, _a.w + (sign * _b.w - _a.w) * _t);
-            float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return n > 0 ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : identity;
-        }
-
-        public static Quaternion Slerp(Quaternion _a, Quaternion _b, float _t)
-        {
-            return Lerp(_a, _b, _t);
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Inverse of Euler (z, then x, then y), in degrees 0..360.
-                float sinX = 2f * (w * x - y * z);
-                float ex, ey, ez;
-                if (Math.Abs(sinX) >= 0.99999f)
-                {
-                    ex = (float)Math.PI / 2f * Math.Sign(sinX);
-                    ey = (float)Math.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
-                }
-                else
-                {
-                    ex = (float)Math.Asin(sinX);
-                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-                }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-            }
-            set
-            {
-                this = Euler(value);
-            }
-        }
-
-        private static float Wrap(float _deg)
-        {
-            _deg %= 360f;
-            return _deg < 0 ? _deg + 360f : _deg;
-        }
-
         public static Quaternion operator *(Quaternion _a, Quaternion _b)
         {
             return new Quaternion(
@@ -158,15 +99,5 @@ namespace UnityEngine
             Quaternion p = _q * new Quaternion(_v.x, _v.y, _v.z, 0) * new Quaternion(-_q.x, -_q.y, -_q.z, _q.w);
             return new Vector3(p.x, p.y, p.z);
         }
-
-        public static bool operator ==(Quaternion _a, Quaternion _b)
-        {
-            return Math.Abs(_a.x * _b.x + _a.y * _b.y + _a.z * _b.z + _a.w * _b.w) > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion _a, Quaternion _b) { return !(_a == _b); }
-
-        public override bool Equals(object _other) { return _other is Quaternion && this == (Quaternion)_other; }
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }
     }
 }

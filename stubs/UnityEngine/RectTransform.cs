@@ -15,12 +15,6 @@ namespace UnityEngine
             set { localPos = new Vector3(value.x, value.y, localPos.z); }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return localPos; }
-            set { localPos = value; }
-        }
-
         public Vector2 offsetMin
         {
             get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
@@ -55,14 +49,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis _axis, float _size)
-        {
-            RectTransform p = parentTransform as RectTransform;
-            Vector2 parentSize = p != null ? p.rect.size : Vector2.zero;
-            if (_axis == Axis.Horizontal) sizeDelta.x = _size - parentSize.x * (anchorMax.x - anchorMin.x);
-            else sizeDelta.y = _size - parentSize.y * (anchorMax.y - anchorMin.y);
-        }
-
         internal override void CopyFrom(Transform _other)
         {
             base.CopyFrom(_other);
@@ -72,12 +58,6 @@ namespace UnityEngine
             anchorMax = r.anchorMax;
             pivot = r.pivot;
             sizeDelta = r.sizeDelta;
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
         }
     }
 }

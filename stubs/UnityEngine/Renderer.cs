@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
         private Material shared;
         private bool ownMaterial;
 
@@ -39,7 +37,5 @@ namespace UnityEngine
                 ownMaterial = true;
             }
         }
-
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 }

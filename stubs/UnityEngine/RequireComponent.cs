@@ -15,11 +15,5 @@ namespace UnityEngine
         {
             m_Type0 = _type;
         }
-
-        public RequireComponent(Type _type, Type _type2)
-        {
-            m_Type0 = _type;
-            m_Type1 = _type2;
-        }
     }
 }

@@ -13,11 +13,6 @@ namespace UnityEngine
             return (T)Load(_path, typeof(T));
         }
 
-        public static Object Load(string _path)
-        {
-            return Load(_path, typeof(Object));
-        }
-
         public static Object Load(string _path, Type _type)
         {
             if (_type == typeof(TextAsset) || _type == typeof(Object))

@@ -18,11 +18,5 @@ namespace UnityEngine
         {
             globalFloats[_name] = _value;
         }
-
-        public static float GetGlobalFloat(string _name)
-        {
-            float f;
-            return globalFloats.TryGetValue(_name, out f) ? f : 0f;
-        }
     }
 }

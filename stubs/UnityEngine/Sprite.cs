@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Rect rect = new Rect(0, 0, 100, 100);
-        public Vector2 pivot = new Vector2(50, 50);
-        public float pixelsPerUnit = 100f;
-
         public Sprite()
         {
         }

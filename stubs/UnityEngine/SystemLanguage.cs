@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public enum SystemLanguage
     {
-        English = 10,
-        Portuguese = 28,
-        Spanish = 34,
-        Unknown = 42
+        English = 10
     }
 }

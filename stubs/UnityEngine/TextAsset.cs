@@ -12,17 +12,10 @@ namespace UnityEngine
             data = new byte[0];
         }
 
-        public TextAsset(string _text)
-        {
-            data = Encoding.UTF8.GetBytes(_text);
-        }
-
         internal TextAsset(byte[] _bytes)
         {
             data = _bytes;
         }
-
-        public byte[] bytes { get { return data; } }
 
         public string text
         {

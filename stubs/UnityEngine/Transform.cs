@@ -18,12 +18,6 @@ namespace UnityEngine
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
@@ -36,29 +30,17 @@ namespace UnityEngine
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         // Product of the scales up the hierarchy (rotation skew is ignored).
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Transform parent
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
         }
-
-        public int childCount { get { return children.Count; } }
 
         public Vector3 TransformPoint(Vector3 _local)
         {
@@ -132,11 +114,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int _index)

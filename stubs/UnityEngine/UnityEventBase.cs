@@ -10,16 +10,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> listeners = new List<Delegate>();
 
-        public int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         // Instantiate's copy: a listener on an object inside the copied tree calls the copy.
         internal object CopyRemapped(Dictionary<object, object> _map)
         {

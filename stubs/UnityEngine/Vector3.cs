@@ -1,6 +1,5 @@
 // Stands in for the engine's UnityEngine.Vector3 (3D vector value).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -28,11 +27,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -46,10 +42,7 @@ namespace UnityEngine
             }
         }
 
-        public static float Distance(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude; }
         public static float SqrMagnitude(Vector3 _v) { return _v.sqrMagnitude; }
-        public static float Magnitude(Vector3 _v) { return _v.magnitude; }
-        public static float Dot(Vector3 _a, Vector3 _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z; }
 
         public static Vector3 Cross(Vector3 _a, Vector3 _b)
         {
@@ -68,29 +61,10 @@ namespace UnityEngine
             return new Vector3(_a.x + (_b.x - _a.x) * _t, _a.y + (_b.y - _a.y) * _t, _a.z + (_b.z - _a.z) * _t);
         }
 
-        public static Vector3 MoveTowards(Vector3 _current, Vector3 _target, float _maxDelta)
-        {
-            Vector3 d = _target - _current;
-            float m = d.magnitude;
-            if (m <= _maxDelta || m == 0f) return _target;
-            return _current + d / m * _maxDelta;
-        }
-
         public static Vector3 operator +(Vector3 _a, Vector3 _b) { return new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z); }
         public static Vector3 operator -(Vector3 _a, Vector3 _b) { return new Vector3(_a.x - _b.x, _a.y - _b.y, _a.z - _b.z); }
-        public static Vector3 operator -(Vector3 _a) { return new Vector3(-_a.x, -_a.y, -_a.z); }
         public static Vector3 operator *(Vector3 _a, float _d) { return new Vector3(_a.x * _d, _a.y * _d, _a.z * _d); }
         public static Vector3 operator *(float _d, Vector3 _a) { return new Vector3(_a.x * _d, _a.y * _d, _a.z * _d); }
         public static Vector3 operator /(Vector3 _a, float _d) { return new Vector3(_a.x / _d, _a.y / _d, _a.z / _d); }
-        public static bool operator ==(Vector3 _a, Vector3 _b) { return (_a - _b).sqrMagnitude < 1e-10f; }
-        public static bool operator !=(Vector3 _a, Vector3 _b) { return !(_a == _b); }
-
-        public override bool Equals(object _other) { return _other is Vector3 && this == (Vector3)_other; }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
     }
 }
