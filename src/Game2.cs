@@ -315,8 +315,8 @@ public class Game2 : MonoBehaviour
 
         custom_gameplay = r.gameplay;
 
-        if (r.gameplay == Drawing.GamePlay.Simon)
-            Interface.instance.transform.Find("ingame/banner").gameObject.SetActive(true);
+        // The "remember it" banner shows only in Simon rounds.
+        Interface.instance.transform.Find("ingame/banner").gameObject.SetActive(r.gameplay == Drawing.GamePlay.Simon);
 
         // Handlers run before MakeDrawing, so currentDrawing still holds the previous round's
         // board.
