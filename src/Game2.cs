@@ -214,7 +214,10 @@ public class Game2 : MonoBehaviour
         var cl = _level.index >= 0;
 
         if (Interface.instance.lastCampaign != cl)
+        {
             SecPlayerPrefs.SecurePlayerPrefs.SetBool("lastCampaign", cl);
+            Interface.instance.lastCampaign = cl;
+        }
     }
 
     public void SetupMultiplayerTutorial()
@@ -596,6 +599,7 @@ public class Game2 : MonoBehaviour
     public Record.RecordSyncResult CloseZen(bool _aborted = false) // Zen mode
     {
         var pc = Profile.currentProfile.ProcessZen(roundsDone, levelTime, errors);
+        Ranking.ReportScoreZen(roundsDone);
         return pc;
     }
     #endregion

@@ -176,6 +176,8 @@ public class PopupPreLevel : PopUp {
         }
 
         Analytics.PreLevelButton(Analytics.PrelevelButtons.Back);
+        // Set now: Gone may run before Quit's veil closes the level.
+        Game2.instance.aborted = true;
         ifcIngame.instance.Quit();
         MelvovexAudio.WEvent("return_to_menu");
         Hide();
