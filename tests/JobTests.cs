@@ -68,14 +68,18 @@ public class JobTests
         PlayerSession s = new PlayerSession();
         string o = s.Play(Map + "click level1\nwait 2\n", PlayerSession.Solve("[result]"),
             "wait 1.5\nclick result.continue\nwait 2\nshow\nclick level2\nwait 2.2\nshow\nclick prelevel.icon1\nwait 0.2\nshow\nclick prelevel.continue\nwait 1\n",
-            PlayerSession.Solve("[result]"), "wait 1.5\nclick result.stars\nshow\nclick result.repeat\nwait 2.2\nshow");
+            PlayerSession.Solve("[result]"), "wait 1.5\nclick result.stars\nshow\nclick result.repeat\nwait 2.2\nshow\nclick prelevel.back\nwait 2\nshow");
         Assert.Contains("[result] Well done! | Level 1 | ***", o);
         Assert.Contains("levels (zone 1/5): 1*** 2> 3#", o);
         Assert.Contains("[prelevel]\nbuttons: veil prelevel.icon1 prelevel.continue prelevel.back", o);
         Assert.Contains("Copy the pattern as seen in a mirror", o);
         Assert.Contains("[result] Well done! | Level 2", o);
         Assert.Contains("Three stars", o);
-        Assert.Contains("[prelevel]", Last(o));
+        string[] shows = o.Split("> show");
+        Assert.Contains("[prelevel]", shows[^2]);
+        // Back leaves the level: no try counted, no round set up.
+        Assert.DoesNotContain("StartGame", o.Split("> click prelevel.back")[1]);
+        Assert.DoesNotContain("[ingame]", Last(o));
 
         // The last level of a constellation moves the map to the next one.
         s = new PlayerSession();
@@ -91,7 +95,11 @@ public class JobTests
         s.Preset("level", "i3");
         string o = s.Play(Map + Level(5) + "wait 63\nshow\nwait 1.5\nclick result.repeat\nwait 2.2\nshow");
         Assert.Contains("[result] Level failed | Level 5", o);
-        Assert.Contains("[prelevel]", Last(o));
+        string[] shows = o.Split("> show");
+        Assert.Contains("[prelevel]", shows[^2]);
+        // Back leaves the level: no try counted, no round set up.
+        Assert.DoesNotContain("StartGame", o.Split("> click prelevel.back")[1]);
+        Assert.DoesNotContain("[ingame]", Last(o));
 
         s = new PlayerSession();
         s.Preset("level", "i27");
@@ -235,12 +243,13 @@ public class JobTests
         s.Preset("z_survival", "s100|5|0|0|0|0|0|0|0|0|0");
         string o = s.Play("click options\nwait 2.5\nclick options.gplay\nclick options.leaderboards\nkey escape\nwait 1.5\nclick menu.survival\nwait 1.5\nclick survival.play\nwait 2\n",
             PlayerSession.Solve("Round 2 |"), "wait 60\nkey escape\nwait 1\nclick options\nwait 2.5\nclick options.achievements\nclick options.leaderboards\nkey escape\nwait 1.5\nclick menu.zen\nwait 2\n"
-            + Pause + "click pause.ranking");
+            + Pause + "click pause.ranking\nclick pause.continue\nwait 1\n", PlayerSession.Solve("Round 6 |"), Pause + "click pause.menu\nwait 2");
         Assert.Contains("[ranking] signed in as player000001", o);
         Assert.Contains("[ranking] score 2 on YOUR_LEADERBOARD_ID_SURVIVAL", o);
         Assert.Contains("[ranking]   YOUR_ACHIEVEMENT_ID_11 20%", o);
         Assert.Contains("[ranking]   YOUR_LEADERBOARD_ID_SURVIVAL 2", o);
         Assert.Contains("[ranking] leaderboard YOUR_LEADERBOARD_ID_ZEN (AllTime): 5", o);
+        Assert.Contains("[ranking] score 6 on YOUR_LEADERBOARD_ID_ZEN", o);
     }
 
     [Fact]
@@ -314,13 +323,15 @@ public class JobTests
     public void Job18_ProgressRecordsAndOptionsSurviveRestart()
     {
         PlayerSession s = new PlayerSession();
-        s.Play(Map + "click level1\nwait 2\n", PlayerSession.Solve("[result]"), "wait 1.5\nclick result.continue\nwait 2\nclick options\nwait 2.5\nclick options.music\nclick options.portuguese");
-        string o = s.Play(Map + "show\nclick options\nwait 2.5\nshow");
+        // A campaign game, the options, then a zen game: the next start is on the menu.
+        s.Play(Map + "click level1\nwait 2\n", PlayerSession.Solve("[result]"), "wait 1.5\nclick result.continue\nwait 2\nclick options\nwait 2.5\nclick options.music\nclick options.portuguese\nclick options.back\nwait 2\nclick menu.zen\nwait 2\n" + Pause + "click pause.menu\nwait 2");
+        string o = s.Play("show\n" + Map + "show\nclick options\nwait 2.5\nshow");
         string[] shows = o.Split("> show");
-        Assert.Contains("levels (zone 1/5): 1*** 2> 3#", shows[1]);
-        Assert.Contains("options.music(off)", shows[2]);
-        Assert.Contains("options.portuguese(on)", shows[2]);
-        Assert.Contains("Dicas: NÃO", shows[2]);
+        Assert.DoesNotContain("[map]", shows[1]);
+        Assert.Contains("levels (zone 1/5): 1*** 2> 3#", shows[2]);
+        Assert.Contains("options.music(off)", shows[3]);
+        Assert.Contains("options.portuguese(on)", shows[3]);
+        Assert.Contains("Dicas: NÃO", shows[3]);
     }
 
     [Fact]
