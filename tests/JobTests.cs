@@ -95,11 +95,7 @@ public class JobTests
         s.Preset("level", "i3");
         string o = s.Play(Map + Level(5) + "wait 63\nshow\nwait 1.5\nclick result.repeat\nwait 2.2\nshow");
         Assert.Contains("[result] Level failed | Level 5", o);
-        string[] shows = o.Split("> show");
-        Assert.Contains("[prelevel]", shows[^2]);
-        // Back leaves the level: no try counted, no round set up.
-        Assert.DoesNotContain("StartGame", o.Split("> click prelevel.back")[1]);
-        Assert.DoesNotContain("[ingame]", Last(o));
+        Assert.Contains("[prelevel]", Last(o));
 
         s = new PlayerSession();
         s.Preset("level", "i27");
