@@ -31,12 +31,12 @@ public class SavingTests
         Dictionary<string, object> u = new Dictionary<string, object>();
         foreach (KeyValuePair<string, object> kv in _values)
         {
-            u["/users/u1/symmetria/" + kv.Key] = kv.Value;
+            u["/users/u1/" + Octahedron.game + "/" + kv.Key] = kv.Value;
         }
         root.UpdateChildrenAsync(u).Wait();
         Octahedron.reference = root;
         Octahedron.id = new PrefString("octahedron_firebase_id", Pref.MergeType.Local, "u1", true);
-        DataSnapshot s = FirebaseDatabase.DefaultInstance.GetReference("users").Child("u1").Child("symmetria").GetValueAsync().Result;
+        DataSnapshot s = FirebaseDatabase.DefaultInstance.GetReference("users").Child("u1").Child(Octahedron.game).GetValueAsync().Result;
         EngineDriver.Run(delegate { SaveCentral.Merge(s); });
     }
 
