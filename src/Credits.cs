@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Scene sets: nothing beyond the PopUp; static labels "screens" 10 (title), 11 (text), 13 (close button).
 /// <summary>
 /// Credits panel.

@@ -35,7 +35,6 @@ public static class NotifHH
 
         AndroidNotificationChannel channel = new AndroidNotificationChannel();
         channel.Id = channelId;
-        channel.Name = Localization.GetText("notif", 0);
         AndroidNotificationCenter.RegisterNotificationChannel(channel);
 
         AndroidNotification notification = new AndroidNotification();

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using UnityEngine.Purchasing;
 
 // Scene sets: buyLabel (LocalizedText on the buy button); static labels "screens" 5 (offer), 13 (close button).

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Scene sets: best, score, newBest (LocalizedText labels); static labels "screens" 3 (title), 4 (play button).
 /// <summary>
 /// Survival screen: the best run, after a run its score and a new-best mark, and the play button.

@@ -1,5 +1,5 @@
-// Stands in for the cloud service's Firebase.FirebaseApp: the default app, which only keeps the
-// database address it is given (see FirebaseEditorExtensions); nothing is ever dialled.
+// Stands in for the cloud service's Firebase.FirebaseApp: the default app; the database address
+// it is given (see FirebaseEditorExtensions) is not kept, as nothing is ever dialled.
 namespace Firebase
 {
     public sealed class FirebaseApp
@@ -7,7 +7,5 @@ namespace Firebase
         static FirebaseApp defaultInstance = new FirebaseApp();
 
         public static FirebaseApp DefaultInstance { get { return defaultInstance; } }
-
-        internal string databaseUrl;
     }
 }

@@ -5,6 +5,5 @@ namespace Unity.Notifications.Android
     public struct AndroidNotificationChannel
     {
         public string Id { get; set; }
-        public string Name { get; set; }
     }
 }

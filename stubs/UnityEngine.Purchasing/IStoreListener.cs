@@ -3,7 +3,6 @@ namespace UnityEngine.Purchasing
 {
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason _error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs _e);
         void OnPurchaseFailed(Product _i, PurchaseFailureReason _p);
         void OnInitialized(IStoreController _controller, IExtensionProvider _extensions);
