@@ -288,21 +288,11 @@ public static class PlayerScene
 
         o.sound = Toggle("options.sound", p, o.Sound, out o.soundt);
         o.music = Toggle("options.music", p, o.Music, out o.musict);
-        Button tips = Btn("options.tips", p, o.Tips);
-        o.tipst = LText("label", tips.transform);
-        o.tips = Check(tips);
-        Button help = Btn("options.colorhelp", p, o.ColorHelp);
-        o.colorHelpt = LText("label", help.transform);
-        o.colorHelp = Check(help);
-        Button lefty = Btn("options.lefty", p, o.LeftyToggle);
-        o.leftyt = LText("label", lefty.transform);
-        o.leftyCheck = Check(lefty);
-        Button notime = Btn("options.notime", p, o.NoTimeToggle);
-        o.notimet = LText("label", notime.transform);
-        o.notimeCheck = Check(notime);
-        Button notifs = Btn("options.notifs", p, o.Notifs);
-        o.notifst = LText("label", notifs.transform);
-        o.notifCheck = Check(notifs);
+        o.tips = Toggle("options.tips", p, o.Tips, out o.tipst);
+        o.colorHelp = Toggle("options.colorhelp", p, o.ColorHelp, out o.colorHelpt);
+        o.leftyCheck = Toggle("options.lefty", p, o.LeftyToggle, out o.leftyt);
+        o.notimeCheck = Toggle("options.notime", p, o.NoTimeToggle, out o.notimet);
+        o.notifCheck = Toggle("options.notifs", p, o.Notifs, out o.notifst);
 
         Button gplay = Btn("options.gplay", p, o.Gcenter);
         o.gameCenterTitle = Comp<Text>("title", gplay.transform);
@@ -318,9 +308,7 @@ public static class PlayerScene
         for (int i = 0; i < 3; i++)
         {
             int language = i;
-            Button b = Btn(languages[i], p, delegate { o.Language(language); });
-            o.languagest[i] = Comp<Text>("label", b.transform);
-            o.languages[i] = Check(b);
+            o.languages[i] = Toggle(languages[i], p, delegate { o.Language(language); }, out o.languagest[i]);
         }
 
         Button version = Btn("options.version", p, o.ClickVersion);
@@ -758,6 +746,14 @@ public static class PlayerScene
     {
         Button b = Btn(_name, _parent, _action);
         _label = Comp<Text>("label", b.transform);
+        return Check(b);
+    }
+
+    // A toggle whose label follows the language.
+    static GameObject Toggle(string _name, Transform _parent, UnityAction _action, out LocalizedText _label)
+    {
+        Button b = Btn(_name, _parent, _action);
+        _label = LText("label", b.transform);
         return Check(b);
     }
 

@@ -185,7 +185,7 @@ public class PlayerSession : TextReader
                     int n = (want - b.State(c, r) + model.colours + 1) % (model.colours + 1);
                     for (int i = 0; i < n; i++)
                     {
-                        taps += string.Format(CultureInfo.InvariantCulture, "tap {0:0.00} {1:0.00}\n", b.x0 + c * b.dx, b.y0 + r * b.dy);
+                        taps += Tap(b.x0 + c * b.dx, b.y0 + r * b.dy);
                     }
                 }
             }
@@ -205,11 +205,19 @@ public class PlayerSession : TextReader
                 int c = b.rows[r].IndexOf(_mark);
                 if (c > 0)
                 {
-                    return string.Format(CultureInfo.InvariantCulture, "tap {0:0.00} {1:0.00}\n", b.x0 + (c / 3) * b.dx, b.y0 + r * b.dy);
+                    return Tap(b.x0 + (c / 3) * b.dx, b.y0 + r * b.dy);
                 }
             }
         }
         return "";
+    }
+
+    /// <summary>
+    /// The command that taps the world point (_x, _y).
+    /// </summary>
+    static string Tap(float _x, float _y)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "tap {0:0.00} {1:0.00}\n", _x, _y);
     }
 
     /// <summary>

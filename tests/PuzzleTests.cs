@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -17,11 +16,8 @@ public class PuzzleTests
     // with every input, skull, bomb and number cleared.
     static void Play(Round _r, params int[] _cells)
     {
-        string f = Path.GetTempFileName();
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", f + ".prefs");
-        Environment.SetEnvironmentVariable("CLOUD_DB_FILE", f + ".json");
         Game2.onSetupRound = null;
-        EngineDriver.Reset();
+        TestSettings.FreshFiles("puzzle");
         PlayerScene.Build();
         EngineDriver.Frame(0.02f);
         g = Game2.instance;

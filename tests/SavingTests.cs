@@ -10,11 +10,8 @@ public class SavingTests
     // A new player: own PlayerPrefs and cloud files, this device "dev-a".
     static void Fresh()
     {
-        string f = Path.Combine(Path.GetTempPath(), "saving-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", f + ".prefs");
-        Environment.SetEnvironmentVariable("CLOUD_DB_FILE", f + ".json");
         Environment.SetEnvironmentVariable("DEVICE_ID", "dev-a");
-        EngineDriver.Reset();
+        TestSettings.FreshFiles("saving");
         LevelSystem.Initialize();
         SaveCentral.Initialize();
     }

@@ -1,29 +1,22 @@
-using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class ScreensTests
 {
-    const float step = 1f / 30f;
-
     // The scene on its own prefs and cloud files, past the first start's automatic tutorial.
     static void Start()
     {
-        string f = Path.Combine(Path.GetTempPath(), "screens-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", f + ".prefs");
-        Environment.SetEnvironmentVariable("CLOUD_DB_FILE", f + ".json");
-        EngineDriver.Reset();
+        TestSettings.FreshFiles("screens");
         PlayerScene.Build();
         Wait(2f);
     }
 
     static void Wait(float _seconds)
     {
-        for (int i = 0; i < Mathf.RoundToInt(_seconds / step); i++)
+        for (int i = 0; i < Mathf.RoundToInt(_seconds / Program.step); i++)
         {
-            EngineDriver.Frame(step);
+            EngineDriver.Frame(Program.step);
         }
     }
 

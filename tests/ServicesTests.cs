@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Unity.Notifications.Android;
 using UnityEngine;
 using Xunit;
@@ -9,9 +8,7 @@ public class ServicesTests : IDisposable
 {
     public ServicesTests()
     {
-        string f = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", f + ".prefs");
-        EngineDriver.Reset();
+        TestSettings.FreshFiles("services");
         LevelSystem.Initialize();
         SaveCentral.Initialize();
         Options.Initialize();

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -17,11 +16,7 @@ namespace Firebase.Database
 
         static string FilePath
         {
-            get
-            {
-                string p = Environment.GetEnvironmentVariable("CLOUD_DB_FILE");
-                return string.IsNullOrEmpty(p) ? "clouddb.json" : p;
-            }
+            get { return StandIn.Setting("CLOUD_DB_FILE", "clouddb.json"); }
         }
 
         internal static string[] Split(string _path)
@@ -59,11 +54,7 @@ namespace Firebase.Database
                     path.AddRange(Split(u.Key));
                     Set(root, path, 0, ToNode(u.Value));
                 }
-                string file = FilePath;
-                string dir = Path.GetDirectoryName(Path.GetFullPath(file));
-                Directory.CreateDirectory(dir);
-                File.WriteAllText(file + ".tmp", root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }), new UTF8Encoding(false));
-                File.Move(file + ".tmp", file, true);
+                StandIn.WriteWhole(FilePath, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
             }
         }
 

@@ -15,8 +15,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> _callback)
         {
-            string setting = Environment.GetEnvironmentVariable("PLAY_GAMES_ID");
-            userId = string.IsNullOrEmpty(setting) ? "player000001" : setting;
+            userId = StandIn.Setting("PLAY_GAMES_ID", "player000001");
             authenticated = true;
             Console.WriteLine("[ranking] signed in as " + userId);
             _callback(true);

@@ -30,8 +30,7 @@ namespace UnityEngine
         {
             if (className == "android.provider.Settings$Secure" && _method == "getString" && _args.Length == 2 && (_args[1] as string) == "android_id")
             {
-                string id = Environment.GetEnvironmentVariable("DEVICE_ID");
-                return (T)(object)(string.IsNullOrEmpty(id) ? "device-0001" : id);
+                return (T)(object)StandIn.Setting("DEVICE_ID", "device-0001");
             }
             throw new NotSupportedException("Java call " + className + "." + _method);
         }

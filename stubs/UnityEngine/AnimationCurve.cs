@@ -34,9 +34,9 @@ namespace UnityEngine
             float t = (_time - a.time) / dt;
             float t2 = t * t;
             float t3 = t2 * t;
-            float m0 = float.IsInfinity(a.outTangent) ? 0f : a.outTangent * dt;
-            float m1 = float.IsInfinity(b.inTangent) ? 0f : b.inTangent * dt;
             if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
+            float m0 = a.outTangent * dt;
+            float m1 = b.inTangent * dt;
             return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * m0 + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * m1;
         }
     }

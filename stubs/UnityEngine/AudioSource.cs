@@ -27,7 +27,7 @@ namespace UnityEngine
         public void Play()
         {
             playId++;
-            Begin(clip, volume);
+            Begin();
         }
 
         public void PlayDelayed(float _delay)
@@ -37,24 +37,24 @@ namespace UnityEngine
             endTime = float.MaxValue;
             EngineDriver.After(_delay, delegate
             {
-                if (id == playId && !destroyed) Begin(clip, volume);
+                if (id == playId && !destroyed) Begin();
             });
         }
 
-        private void Begin(AudioClip _clip, float _volume)
+        private void Begin()
         {
             playing = true;
-            endTime = Time.time + (_clip != null ? _clip.length : 0f);
-            Print(_clip, _volume, loop);
+            endTime = Time.time + (clip != null ? clip.length : 0f);
+            Print();
         }
 
-        private void Print(AudioClip _clip, float _volume, bool _loop)
+        private void Print()
         {
-            if (mute || _volume <= 0f || _clip == null || !isActiveAndEnabled) return;
-            string line = "[sound] " + _clip.name;
-            if (_volume != 1f) line += " volume " + _volume.ToString("0.##", CultureInfo.InvariantCulture);
+            if (mute || volume <= 0f || clip == null || !isActiveAndEnabled) return;
+            string line = "[sound] " + clip.name;
+            if (volume != 1f) line += " volume " + volume.ToString("0.##", CultureInfo.InvariantCulture);
             if (pitch != 1f) line += " pitch " + pitch.ToString("0.##", CultureInfo.InvariantCulture);
-            if (_loop) line += " loop";
+            if (loop) line += " loop";
             Console.WriteLine(line);
         }
     }

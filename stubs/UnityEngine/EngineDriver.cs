@@ -35,9 +35,7 @@ namespace UnityEngine
         private class Timed
         {
             public float due;
-            public float repeat = -1f;
             public MonoBehaviour target;
-            public string methodName;
             public MethodInfo method;
             public Object destroy;
             public Action action;
@@ -146,8 +144,7 @@ namespace UnityEngine
             foreach (Timed t in timed.ToArray())
             {
                 if (t.destroy != null || t.due > Time.time || !timed.Contains(t)) continue;
-                if (t.repeat >= 0f) t.due += Math.Max(t.repeat, 0.0001f);
-                else timed.Remove(t);
+                timed.Remove(t);
                 if (t.target != null)
                 {
                     if (!t.target.destroyed) Messages.CallMethod(t.target, t.method);
@@ -169,9 +166,10 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<GameObject> AllObjects()
+        /// <summary>The live objects themselves, not a copy: callers must not add or destroy while iterating.</summary>
+        internal static List<GameObject> AllObjects()
         {
-            return objects.ToArray();
+            return objects;
         }
 
         internal static void Register(GameObject _go)
@@ -234,7 +232,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour _target, string _name, float _delay, float _repeat)
+        internal static void AddInvoke(MonoBehaviour _target, string _name, float _delay)
         {
             MethodInfo m = Messages.Find(_target.GetType(), _name);
             if (m == null)
@@ -242,7 +240,7 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + _target.GetType().Name + "." + _name + " couldn't be called.");
                 return;
             }
-            timed.Add(new Timed { due = Time.time + _delay, repeat = _repeat, target = _target, methodName = _name, method = m });
+            timed.Add(new Timed { due = Time.time + _delay, target = _target, method = m });
         }
 
         /// <summary>Runs an action in the frame when _delay seconds have passed (a delayed sound).</summary>

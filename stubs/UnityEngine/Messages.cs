@@ -9,11 +9,11 @@ namespace UnityEngine
 {
     internal static class Messages
     {
-        private static Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        private static Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
         public static MethodInfo Find(Type _type, string _name)
         {
-            string key = _type.AssemblyQualifiedName + ":" + _name;
+            (Type, string) key = (_type, _name);
             MethodInfo found;
             if (cache.TryGetValue(key, out found)) return found;
             for (Type t = _type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -33,31 +33,25 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the message if the script has it; an exception is logged, as the engine does.</summary>
-        public static void Call(MonoBehaviour _target, string _name, params object[] _args)
+        public static void Call(MonoBehaviour _target, string _name)
         {
             MethodInfo m = Find(_target.GetType(), _name);
-            if (m == null || m.GetParameters().Length != _args.Length) return;
-            try
-            {
-                object r = m.Invoke(_target, _args.Length == 0 ? null : _args);
-                IEnumerator routine = r as IEnumerator;
-                if (routine != null && _target.gameObject.activeInHierarchy) EngineDriver.StartCoroutine(_target, routine);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
+            if (m == null || m.GetParameters().Length != 0) return;
+            IEnumerator routine = CallMethod(_target, m) as IEnumerator;
+            if (routine != null && _target.gameObject.activeInHierarchy) EngineDriver.StartCoroutine(_target, routine);
         }
 
-        public static void CallMethod(MonoBehaviour _target, MethodInfo _method)
+        /// <summary>Calls the method without arguments and gives what it returned; an exception is logged and gives null.</summary>
+        public static object CallMethod(MonoBehaviour _target, MethodInfo _method)
         {
             try
             {
-                _method.Invoke(_target, null);
+                return _method.Invoke(_target, null);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException ?? e);
+                return null;
             }
         }
     }

@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public void Invoke(string _methodName, float _time)
         {
-            EngineDriver.AddInvoke(this, _methodName, _time, -1f);
+            EngineDriver.AddInvoke(this, _methodName, _time);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T _original) where T : Object
         {
-            return (T)ObjectCloner.Clone(_original, null, false, false, Vector3.zero, Quaternion.identity);
+            return (T)ObjectCloner.Clone(_original);
         }
 
         /// <summary>Removes the object at the end of the frame (at once outside a frame), or after _t seconds.</summary>

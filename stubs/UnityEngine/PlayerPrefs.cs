@@ -1,7 +1,6 @@
 // Stands in for the engine's UnityEngine.PlayerPrefs: key/value storage in the file named by the
 // PLAYERPREFS_FILE setting (default "playerprefs.txt" in the working folder). Read on first
 // use; written whole on every change, so a killed process keeps what was set.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -13,15 +12,10 @@ namespace UnityEngine
     {
         // Values are kept with a type letter: i int, f float, s string.
         private static Dictionary<string, string> values;
-        private static string loadedPath;
 
         private static string FilePath
         {
-            get
-            {
-                string p = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
-                return string.IsNullOrEmpty(p) ? "playerprefs.txt" : p;
-            }
+            get { return StandIn.Setting("PLAYERPREFS_FILE", "playerprefs.txt"); }
         }
 
         /// <summary>Drops what was loaded, so the next use reads the file again (for tests).</summary>
@@ -34,13 +28,12 @@ namespace UnityEngine
         {
             get
             {
-                // A changed setting (another test's file) is read afresh.
-                if (values != null && loadedPath == FilePath) return values;
+                if (values != null) return values;
                 values = new Dictionary<string, string>();
-                loadedPath = FilePath;
-                if (File.Exists(loadedPath))
+                string path = FilePath;
+                if (File.Exists(path))
                 {
-                    foreach (string line in File.ReadAllLines(loadedPath, Encoding.UTF8))
+                    foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
                     {
                         int tab = line.IndexOf('\t');
                         if (tab < 0) continue;
@@ -90,12 +83,7 @@ namespace UnityEngine
         {
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, string> pair in Values) sb.Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value)).Append('\n');
-            string path = FilePath;
-            string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-            if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
-            string temp = path + ".tmp";
-            File.WriteAllText(temp, sb.ToString(), new UTF8Encoding(false));
-            File.Move(temp, path, true);
+            StandIn.WriteWhole(FilePath, sb.ToString());
         }
 
         private static string Escape(string _s)
