@@ -297,9 +297,7 @@ public static class ScenePrinter
         int state = _c.State();
         char colour = state == 0 ? '.' : colourChars[Mathf.Clamp(state - 1, 0, colourChars.Length - 1)];
         // A model cell not revealed yet, or hidden after a Simon round's showing, is blank.
-        int index = _c.x * _d.height + _c.y;
-        bool simonHidden = Game2.instance.currentRound.gameplay == Drawing.GamePlay.Simon && _d.shownTime >= Drawing.simonShowTime && !Game2.blockInteraction;
-        if (_c.IsModel() && (index >= _d.revealed || simonHidden))
+        if (_c.Hidden())
         {
             colour = '?';
         }

@@ -22,6 +22,9 @@ public class CubiInstance : MonoBehaviour
 
     SpriteRenderer sr;
     Dictionary<string, SpriteRenderer> marks;
+    // The values whose sprites the number and colour marks hold; they stay with the marks when the
+    // cubi goes back to the pool.
+    int shownNumber = int.MinValue, shownColor = int.MinValue;
 
     public void Setup(DrawingInstance _owner, int _x, int _y)
     {
@@ -30,7 +33,7 @@ public class CubiInstance : MonoBehaviour
         y = _y;
         hold = false;
         cellPosition = _owner.CellPosition(_x, _y);
-        transform.localScale = Vector3.one * _owner.GetPropSize();
+        transform.localScale = Vector3.one * _owner.cellSize;
 
         // Duel boards draw with the battle material, which the area veils clip.
         if (sr == null) sr = GetComponent<SpriteRenderer>();
@@ -60,11 +63,22 @@ public class CubiInstance : MonoBehaviour
         return r;
     }
 
-    void Show(string _name, bool _on, string _sprite = null)
+    void Show(string _name, bool _on)
     {
         var r = Mark(_name);
         if (r.enabled != _on) r.enabled = _on;
-        if (_on && _sprite != null && (r.sprite == null || r.sprite.name != _sprite)) r.sprite = Resources.Load<Sprite>(_sprite);
+    }
+
+    // A mark whose sprite is _name + _n; loads it only when shown and _n is not the one it holds.
+    void Show(string _mark, bool _on, string _name, int _n, ref int _shown)
+    {
+        var r = Mark(_mark);
+        if (r.enabled != _on) r.enabled = _on;
+        if (_on && (_n != _shown || r.sprite == null))
+        {
+            r.sprite = Resources.Load<Sprite>(_name + _n);
+            _shown = _n;
+        }
     }
 
     /// <summary>
@@ -85,6 +99,19 @@ public class CubiInstance : MonoBehaviour
         return !owner.reflex && owner.sym.position == owner.sym.pposition;
     }
 
+    /// <summary>
+    /// True where the model cell is not shown: not revealed yet, or hidden after a Simon round's
+    /// showing. False on the other boards.
+    /// </summary>
+    public bool Hidden()
+    {
+        if (!IsModel()) return false;
+        var d = owner.original;
+        var g = Game2.instance;
+        bool simonHidden = g.currentRound != null && g.currentRound.gameplay == Drawing.GamePlay.Simon && d.shownTime >= Drawing.simonShowTime && !Game2.blockInteraction;
+        return x * d.height + y >= d.revealed || simonHidden;
+    }
+
     public void LeUpdate()
     {
         if (owner == null || owner.original == null) return;
@@ -98,12 +125,7 @@ public class CubiInstance : MonoBehaviour
         bool model = IsModel();
         bool duel = d.multiplayer || d.multiplayerTuto;
 
-        bool visible = true;
-        if (model)
-        {
-            bool simonHidden = g.currentRound != null && g.currentRound.gameplay == Drawing.GamePlay.Simon && d.shownTime >= Drawing.simonShowTime && !Game2.blockInteraction;
-            visible = index < d.revealed && !simonHidden;
-        }
+        bool visible = !Hidden();
 
         Color c;
         if (model) c = state > 0 ? Shade(hud.GetDraw(), state, d.colors) : hud.GetBaseDraw();
@@ -129,11 +151,11 @@ public class CubiInstance : MonoBehaviour
 
         Show("skull", tap && d.skull[x, y]);
         Show("bomb", tap && d.bomb[x, y]);
-        if (model && visible && d.number[x, y] > 0) Show("number", true, "number_" + d.number[x, y]);
-        else Show("number", count >= 0, "number_" + count);
+        if (model && visible && d.number[x, y] > 0) Show("number", true, "number_", d.number[x, y], ref shownNumber);
+        else Show("number", count >= 0, "number_", count, ref shownNumber);
         Show("hint", tip && hints && !tutorial);
         Show("hand", tutorial);
-        Show("color", Options.colorHelp != null && Options.colorHelp.content && visible && state > 0, "color_" + state);
+        Show("color", Options.colorHelp != null && Options.colorHelp.content && visible && state > 0, "color_", state, ref shownColor);
         Show("laser", beam);
         Show("select", tap && d.swaps && d.swapSel[owner.inputIndex] == index);
     }

@@ -135,22 +135,22 @@ public class Drawing
 
     public bool CheckFinished()
     {
+        if (!mines)
+        {
+            // Every board the same as the map.
+            foreach (var l in input)
+                if (!Same(l)) return false;
+            return true;
+        }
+
         for (int x = 0; x < width; ++x)
         {
             for (int y = 0; y < height; ++y)
             {
-                if (mines)
-                {
-                    // Every pattern cell marked on some board.
-                    bool marked = map[x, y].rstate == 0;
-                    foreach (var l in input) marked |= l[x, y].rstate == map[x, y].rstate;
-                    if (!marked) return false;
-                }
-                else
-                {
-                    foreach (var l in input)
-                        if (l[x, y].rstate != map[x, y].rstate) return false;
-                }
+                // Every pattern cell marked on some board.
+                bool marked = map[x, y].rstate == 0;
+                foreach (var l in input) marked |= l[x, y].rstate == map[x, y].rstate;
+                if (!marked) return false;
             }
         }
         return true;

@@ -28,6 +28,11 @@ public class DrawingInstance : MonoBehaviour
     public int realwidth;
     // Degrees the model still has to turn (StartRotate).
     public float rotation;
+    // Measured when the cubis are laid out: the cell size, this board's part of the playfield and
+    // whether the cells mirror across x and y.
+    public float cellSize;
+    Rect own;
+    bool flipX, flipY;
 
     /// <summary>
     /// The camera's view less the header and the footer, in world units.
@@ -65,11 +70,14 @@ public class DrawingInstance : MonoBehaviour
         var d = Source();
         var s = Layout();
         if (d == null || s == null) return 1f;
+        return PropSize(d, s, GetPlayfield());
+    }
 
+    float PropSize(Drawing _d, Sym _s, Rect _pf)
+    {
         int cols, rows;
-        Grid(s, out cols, out rows);
-        Rect pf = GetPlayfield();
-        return Mathf.Min(pf.width / (cols * d.width), pf.height / (rows * d.height));
+        Grid(_s, out cols, out rows);
+        return Mathf.Min(_pf.width / (cols * _d.width), _pf.height / (rows * _d.height));
     }
 
     /// <summary>
@@ -90,7 +98,7 @@ public class DrawingInstance : MonoBehaviour
         if (Options.lefty != null && Options.lefty.content && s.display == Sym.Display.Simple && !s.vertical)
             col = s.position == s.pposition ? 1 : 0;
 
-        float size = GetPropSize();
+        float size = PropSize(d, s, pf);
         float w = d.width * size, h = d.height * size;
         Vector2 c = pf.center + new Vector2((col - (cols - 1) / 2f) * w, (row - (rows - 1) / 2f) * h);
         return new Rect(c.x - w / 2, c.y - h / 2, w, h);
@@ -109,12 +117,26 @@ public class DrawingInstance : MonoBehaviour
         reveal = false;
         rotation = 0;
 
+        Measure();
         for (int x = 0; x < _drawing.width; ++x)
             for (int y = 0; y < _drawing.height; ++y)
-                InstantiateCubi(_drawing.map[x, y]);
+                AddCubi(_drawing.map[x, y]);
+    }
+
+    void Measure()
+    {
+        cellSize = GetPropSize();
+        own = GetOwnPlayfield();
+        sym.Flip(out flipX, out flipY);
     }
 
     public CubiInstance InstantiateCubi(Cubi _cubi)
+    {
+        Measure();
+        return AddCubi(_cubi);
+    }
+
+    CubiInstance AddCubi(Cubi _cubi)
     {
         var ci = Overseer.GetCubi();
         ci.transform.SetParent(transform);
@@ -124,18 +146,14 @@ public class DrawingInstance : MonoBehaviour
     }
 
     /// <summary>
-    /// World place of a map cell on this board, before shaking and turning.
+    /// World place of a map cell on this board, before shaking and turning, as measured when the
+    /// cubis were laid out.
     /// </summary>
     public Vector3 CellPosition(int _x, int _y)
     {
-        bool fx, fy;
-        sym.Flip(out fx, out fy);
-        int dx = fx ? original.width - 1 - _x : _x;
-        int dy = fy ? original.height - 1 - _y : _y;
-
-        Rect own = GetOwnPlayfield();
-        float size = GetPropSize();
-        return new Vector3(own.xMin + (dx + 0.5f) * size, own.yMin + (dy + 0.5f) * size, 0);
+        int dx = flipX ? original.width - 1 - _x : _x;
+        int dy = flipY ? original.height - 1 - _y : _y;
+        return new Vector3(own.xMin + (dx + 0.5f) * cellSize, own.yMin + (dy + 0.5f) * cellSize, 0);
     }
 
     /// <summary>
@@ -145,6 +163,7 @@ public class DrawingInstance : MonoBehaviour
     {
         if (rotation != 0)
         {
+            // Read live: the camera's view may change after the cubis were laid out.
             Vector3 c = GetOwnPlayfield().center;
             _cell = c + Quaternion.Euler(0, 0, rotation) * (_cell - c);
         }

@@ -5,7 +5,8 @@
 public static class ExitLoseAnim
 {
     public static bool running;
-    public static bool lockUpBar;
+    // The header and footer stay up while the animation runs.
+    public static bool lockUpBar { get { return running; } }
 
     static float time;
     static bool newBest;
@@ -15,7 +16,6 @@ public static class ExitLoseAnim
         newBest = _newBest;
         time = ExitWinAnim.duration;
         running = true;
-        lockUpBar = true;
         ifcIngame.instance.FullWave(ifcIngame.instance.GetCorrection(), 0, ExitWinAnim.duration);
     }
 
@@ -25,7 +25,6 @@ public static class ExitLoseAnim
         if (time <= 0)
         {
             running = false;
-            lockUpBar = false;
             ExitWinAnim.ShowResult(false, newBest);
         }
     }

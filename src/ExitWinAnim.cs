@@ -5,7 +5,8 @@
 public static class ExitWinAnim
 {
     public static bool running;
-    public static bool lockUpBar;
+    // The header and footer stay up while the animation runs.
+    public static bool lockUpBar { get { return running; } }
     public const float duration = 1.2f;
 
     static float time;
@@ -16,7 +17,6 @@ public static class ExitWinAnim
         newBest = _newBest;
         time = duration;
         running = true;
-        lockUpBar = true;
         ifcIngame.instance.FullWave(ifcIngame.instance.col[7], 0, duration);
     }
 
@@ -26,7 +26,6 @@ public static class ExitWinAnim
         if (time <= 0)
         {
             running = false;
-            lockUpBar = false;
             ShowResult(true, newBest);
         }
     }

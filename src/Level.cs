@@ -25,6 +25,8 @@ public class Level
     public string id;
     public List<Round> rounds;
     public int zone;
+    // A campaign level's lines on the map, read with its options.
+    public ArchlevelLevel shape;
 
     public Sequencer sequencer = Sequencer.Standard;
     public StarValue starValue = StarValue.Rounds;
@@ -82,6 +84,7 @@ public class Level
 
             string[] head = Tokens(parts[0]);
             Level l = new Level(levels.Count, head[0], rs);
+            l.shape = new ArchlevelLevel();
             for (int i = 1; i < head.Length; i++)
             {
                 l.SetOption(head[i]);
@@ -166,6 +169,8 @@ public class Level
             case "rate": hasRate = true; break;
             case "premium": hasPremium = true; break;
             case "inter": hasInterstitial = true; break;
+            case "link": shape.showConnection = true; break;
+            case "fake": shape.fakeConnected = Ints(value); break;
         }
     }
 

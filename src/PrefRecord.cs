@@ -31,6 +31,13 @@ public class PrefRecord : Pref
     bool dirty;
     bool sync;
 
+    // This device's id, read once: each read of Helpers.uniqueID makes several Android calls.
+    static string device;
+    static string Device
+    {
+        get { return device ?? (device = Helpers.uniqueID); }
+    }
+
     public PrefRecord(string _key, MergeType _mergeType, int _level, bool _standalone = false) : base(_key, _mergeType)
     {
         level = _level;
@@ -132,7 +139,7 @@ public class PrefRecord : Pref
         _updates[p + "time"] = (double)m_time;
         _updates[p + "rounds"] = m_rounds;
         _updates[p + "errors"] = m_errors;
-        string d = p + "devices/" + Helpers.uniqueID + "/";
+        string d = p + "devices/" + Device + "/";
         _updates[d + "played"] = m_timesPlayed;
         _updates[d + "tries"] = m_tries;
         _updates[d + "sum"] = (double)(m_stackSum - m_stackSumBase);
@@ -160,7 +167,7 @@ public class PrefRecord : Pref
         m_stackCountBase = 0;
         if (_server.HasChild("devices"))
         {
-            string me = Helpers.uniqueID;
+            string me = Device;
             foreach (DataSnapshot d in _server.Child("devices").Children)
             {
                 int played = ToInt(d.Child("played").Value);
