@@ -549,16 +549,18 @@ public static class PlayerScene
         r.levelLabel = LText("level", t);
         r.winGO = Node("win", t);
         r.loseGO = Node("lose", t);
-        Transform starsRow = Btn("result.stars", t, r.TappedStars).transform;
+        // The star row, score, best and average show only on a win.
+        Transform win = r.winGO.transform;
+        Transform starsRow = Btn("result.stars", win, r.TappedStars).transform;
         r.stars = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
             r.stars[i] = Mark("stars" + (i + 1), starsRow, new string('*', i + 1));
         }
-        r.score = Comp<Text>("score", t);
-        r.best = LText("best", t);
-        r.average = LText("average", t);
-        r.averageIcon = Btn("result.average", t, r.TappedAverage).gameObject;
+        r.score = Comp<Text>("score", win);
+        r.best = LText("best", win);
+        r.average = LText("average", win);
+        r.averageIcon = Btn("result.average", win, r.TappedAverage).gameObject;
         r.flare = Node("flare", t);
         r.rain = Node("rain", t);
         r.novaSad = Node("novaSad", t);
