@@ -388,12 +388,14 @@ public class Interface : MonoBehaviour
 		// optionsDistance is read again until it is positive. The zones and labels keep the offset
 		// of the options panel relative to this start position.
 		if(optionsDistance <= 0) optionsDistance = options.transform.position.x;
-		// Back button priority while in game: pre-level popup, then unpause, then leave a
-		// multiplayer match, then pause a running timer. In the menus the topmost popup closes
+		// Back button priority while in game: reward notice, pre-level popup, then unpause, then
+		// leave a multiplayer match, then pause a running timer. In the menus the topmost popup closes
 		// first, then the zone screen, and only then does the app quit.
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			if(Game2.instance.inGame) {
-				if(popupPreLevel2.isActiveAndEnabled) {
+				if(popupPremReward.isActiveAndEnabled) {
+					popupPremReward.Continue();
+				} else if(popupPreLevel2.isActiveAndEnabled) {
 					popupPreLevel2.Back();
 				} else if(Game2.instance.pause) {
 					ifcIngame.instance.UnPause();

@@ -303,15 +303,19 @@ public class JobTests
         PlayerSession s = new PlayerSession();
         s.Preset("level", "i2");
         string o = s.Play(Map + "click options\nwait 2.5\nkey escape\nwait 1.5\nshow\n" + Level(3) + "key escape\nwait 1\nshow\nkey escape\nwait 1.5\nshow\n"
-            + Pause + "click pause.quit\nwait 2\nkey escape\nwait 2\nshow\nclick menu.battle\nwait 2.5\nkey escape\nwait 1.5\nshow\nkey escape");
+            + Pause + "click pause.video\nwait 1.2\nkey escape\nwait 1.5\nshow\n" + Pause + "click pause.quit\nwait 2\nkey escape\nwait 2\nshow\nclick menu.battle\nwait 2.5\nkey escape\nwait 1.5\nshow\nkey escape");
         string[] shows = o.Split("> show");
         Assert.DoesNotContain("[options]", shows[1]);
         Assert.Contains("[map]", shows[1]);
         Assert.Contains("[pause]", shows[2]);
         Assert.DoesNotContain("[pause]", shows[3]);
-        Assert.Contains("[menu]", shows[4]);
+        // The reward notice closes as its own button does: the level runs on.
+        Assert.DoesNotContain("[reward]", shows[4]);
+        Assert.DoesNotContain("[pause]", shows[4]);
+        Assert.Contains("buttons: hud.pause", shows[4]);
         Assert.Contains("[menu]", shows[5]);
-        Assert.DoesNotContain("[ingame]", shows[5]);
+        Assert.Contains("[menu]", shows[6]);
+        Assert.DoesNotContain("[ingame]", shows[6]);
         Assert.Contains("application quit", o);
     }
 
