@@ -480,18 +480,32 @@ public class Drawing
         }
     }
 
-    // Moves the potato to a cell of a board that takes taps that still has to be filled.
+    // Moves the potato to a cell still to fill, on a board that takes taps and still has one.
     void PatataHop()
     {
-        if (input.Count > 0) patataInput = rd.Next(input.Count);
-        var l = input.Count > 0 ? input[patataInput] : null;
-        var cells = Pick(1, delegate (int x, int y) {
-            return map[x, y].rstate != 0 && (x != patataX || y != patataY) && (l == null || l[x, y].rstate == 0);
-        });
-        if (cells.Count == 0) return;
+        var boards = new List<int>();
+        for (int i = 0; i < input.Count; ++i)
+        {
+            foreach (var c in input[i])
+            {
+                if (PatataCell(i, c.x, c.y))
+                {
+                    boards.Add(i);
+                    break;
+                }
+            }
+        }
+        if (boards.Count == 0) return;
 
+        patataInput = boards[rd.Next(boards.Count)];
+        var cells = Pick(1, delegate (int x, int y) { return PatataCell(patataInput, x, y); });
         patataX = cells[0] / height;
         patataY = cells[0] % height;
+    }
+
+    bool PatataCell(int _input, int _x, int _y)
+    {
+        return map[_x, _y].rstate != 0 && (_x != patataX || _y != patataY) && input[_input][_x, _y].rstate == 0;
     }
 
     /// <summary>

@@ -795,9 +795,6 @@ public class Game2 : MonoBehaviour
         if (currentRound.numbers)
             d.SetupNums();
 
-        if (currentRound.patata)
-            d.SetupPatata();
-
         if (currentRound.quake)
             d.SetupQuake();
 
@@ -844,6 +841,10 @@ public class Game2 : MonoBehaviour
 
         if (r.startRotate)
             model_quad.StartRotate();
+
+        // The potato's first hop needs the round's boards.
+        if (currentRound.patata)
+            d.SetupPatata();
 
         if (this.custom_gameplay == Drawing.GamePlay.Swaps) d.SetSwap(r.colors);
 

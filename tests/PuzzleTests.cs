@@ -255,6 +255,27 @@ public class PuzzleTests
     }
 
     [Fact]
+    public void ThePotatoHopsToABoardThatStillHasACellToFill()
+    {
+        var r = R(Drawing.GamePlay.Standard, Sym.Position.Center, Sym.Display.Line);
+        r.patata = true;
+        Play(r, 0, 0, 1, 1);
+        // Filling the potato's cell finishes board 0; whatever the draw, it goes to board 1.
+        for (int i = 0; i < 8; ++i)
+        {
+            foreach (var l in d.input)
+                foreach (var c in l) c.rstate = 0;
+            d.input[0][1, 1].rstate = 1;
+            d.patataInput = 0;
+            d.patataX = 0;
+            d.patataY = 0;
+            Tap(0, 0);
+            Assert.Equal(1, d.patataInput);
+            Assert.True(d.map[d.patataX, d.patataY].rstate != 0 && In(d.patataX, d.patataY, 1) == 0);
+        }
+    }
+
+    [Fact]
     public void TheDuelPointGoesToThePlayerWhoseBoardIsDone()
     {
         Play(null, 0, 0, 1, 1);
