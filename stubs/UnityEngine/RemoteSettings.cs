@@ -1,6 +1,7 @@
 // Stands in for the engine's UnityEngine.RemoteSettings (remote config from the server): ForceUpdate
 // reads key=value lines from the file named by the REMOTE_CONFIG_FILE setting and raises Updated.
-// With the setting unset or no such file there are no values and Updated is not raised.
+// With the setting unset or no such file there are no values and Updated is not raised; a value
+// that is not a number gives GetInt's default.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,7 +42,8 @@ namespace UnityEngine
         public static int GetInt(string _key, int _default = 0)
         {
             string v;
-            return values.TryGetValue(_key, out v) ? int.Parse(v, CultureInfo.InvariantCulture) : _default;
+            int n;
+            return values.TryGetValue(_key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? n : _default;
         }
 
         public static bool GetBool(string _key, bool _default = false)
