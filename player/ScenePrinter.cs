@@ -341,6 +341,10 @@ public static class ScenePrinter
         {
             mark = '!';
         }
+        else if (Shown(_c, "color"))
+        {
+            mark = '=';
+        }
         return colour.ToString() + mark;
     }
 
