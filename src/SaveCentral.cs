@@ -4,7 +4,7 @@ using Firebase.Database;
 using UnityEngine;
 
 /// <summary>
-/// Holds every saved pref of the game by key, counts the changes to sync and merges the cloud
+/// Holds every saved pref of the game by key, marks the changes to sync and merges the cloud
 /// save into the local one.
 /// </summary>
 public static class SaveCentral
@@ -12,11 +12,12 @@ public static class SaveCentral
     public static bool initialized = false;
     public static Dictionary<string, Pref> prefs = new Dictionary<string, Pref>();
 
-    // Local change counter, and the count last seen on (or sent to) the server.
+    // The sync version, moved only by a sync (so it equals the server's count only while no other
+    // device has uploaded since), and the count last seen on (or sent to) the server.
     public static PrefInt saveCount;
     public static PrefInt saveCountServer;
-    // saveCountServer's value when the last upload ended well.
-    static PrefInt saveCountUploaded;
+    // Set by a local change of a synced pref, cleared when an upload ends well.
+    static PrefBool saveChanged;
 
     // Raised after a merge changed the local save.
     public static Action onMerge;
@@ -31,7 +32,7 @@ public static class SaveCentral
 
         saveCount = new PrefInt("saveCount", Pref.MergeType.Local, 0);
         saveCountServer = new PrefInt("saveCountServer", Pref.MergeType.Count, 0);
-        saveCountUploaded = new PrefInt("saveCountUploaded", Pref.MergeType.Local, 0);
+        saveChanged = new PrefBool("saveChanged", Pref.MergeType.Local, false);
 
         // Options stay on the device.
         new PrefBool("gCenter", Pref.MergeType.Local, false);
@@ -88,7 +89,7 @@ public static class SaveCentral
     /// </summary>
     public static void CountChange()
     {
-        saveCount.SetValue(saveCount.content + 1, false);
+        saveChanged.SetValue(true, false);
     }
 
     /// <summary>
@@ -96,7 +97,7 @@ public static class SaveCentral
     /// </summary>
     public static bool NeedsUpdate()
     {
-        return saveCount.content != saveCountUploaded.content;
+        return saveChanged.content;
     }
 
     /// <summary>
@@ -129,7 +130,7 @@ public static class SaveCentral
     {
         if (_ok)
         {
-            saveCountUploaded.SetValue(saveCountServer.content, false);
+            saveChanged.SetValue(false, false);
         }
     }
 }

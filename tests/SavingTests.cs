@@ -88,6 +88,8 @@ public class SavingTests
         Assert.False(SaveCentral.NeedsUpdate());
         P<PrefInt>("level").SetValue(4);
         Assert.True(SaveCentral.NeedsUpdate());
+        // Only a sync moves the sync version, so local play never makes it equal another device's.
+        Assert.Equal(0, SaveCentral.saveCount.content);
     }
 
     [Fact]
