@@ -1,6 +1,7 @@
 // Part of the cloud database stand-in (no outside counterpart): the tree of values kept as JSON in
 // the file named by the CLOUD_DB_FILE setting (default "clouddb.json" in the working folder).
-// Read on every request and written whole on every update, so several runs share it.
+// Read on every request and written whole on every update, so several runs share it. An empty
+// file is an empty tree.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,7 +62,7 @@ namespace Firebase.Database
         static JsonObject Load()
         {
             string file = FilePath;
-            if (!File.Exists(file))
+            if (!File.Exists(file) || new FileInfo(file).Length == 0)
             {
                 return new JsonObject();
             }

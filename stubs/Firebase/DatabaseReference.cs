@@ -1,5 +1,6 @@
 // Stands in for Firebase.Database.DatabaseReference: a path in the cloud database stand-in.
-// Requests complete at once; Push only makes a new unique key on this side.
+// Requests complete at once (faulted when the file is not valid JSON); Push only makes a new unique
+// key on this side.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -39,13 +40,16 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            return Task.FromResult(new DataSnapshot(Key, CloudFile.Read(path)));
+            Task<DataSnapshot> t = new Task<DataSnapshot>(() => new DataSnapshot(Key, CloudFile.Read(path)));
+            t.RunSynchronously();
+            return t;
         }
 
         public Task UpdateChildrenAsync(IDictionary<string, object> _update)
         {
-            CloudFile.Update(path, _update);
-            return Task.CompletedTask;
+            Task t = new Task(() => CloudFile.Update(path, _update));
+            t.RunSynchronously();
+            return t;
         }
     }
 }
