@@ -24,7 +24,6 @@ public class Level
     public int index;
     public string id;
     public List<Round> rounds;
-    public int zone;
     // A campaign level's lines on the map, read with its options.
     public ArchlevelLevel shape;
 
@@ -156,7 +155,6 @@ public class Level
 
         switch (key)
         {
-            case "zone": zone = int.Parse(value); break;
             case "seq": sequencer = Parse<Sequencer>(value); break;
             case "star": starValue = Parse<StarValue>(value); break;
             case "goal": starValues = Ints(value); break;

@@ -126,11 +126,10 @@ public class LevelTests
         {
             Level l = Level.levels[i];
             Assert.Equal(i, l.index);
-            Assert.Equal(Zone.ZoneIndexForLevel(i), l.zone);
             Assert.True(l.Stars(0.1f, l.GetMaxRounds()) == 3, l.id);
             foreach (int f in Level.levelShapes[i].fakeConnected ?? new int[0])
             {
-                Assert.InRange(f, 1, Zone.ZoneCount(l.zone));
+                Assert.InRange(f, 1, Zone.ZoneCount(Zone.ZoneIndexForLevel(i)));
             }
         }
         Assert.Equal(Zone.maxLe, Level.levels.Select(l => l.id).Distinct().Count());
