@@ -407,9 +407,9 @@ public static class PlayerScene
         g.zoneColors = Node("zoneColors", t).transform;
         g.zoneMultiplayer = Node("zoneMultiplayer", t).transform;
 
-        g.tutorial1 = BuildTutorial("tutorial", t, 18, -1, true);
-        g.tutorial2 = BuildTutorial("tutorialP1", t, 19, 20, false);
-        g.tutorial3 = BuildTutorial("tutorialP2", t, 19, 20, false);
+        g.tutorial1 = BuildTutorial("tutorial", t, 18, -1);
+        g.tutorial2 = BuildTutorial("tutorialP1", t, 19, 20);
+        g.tutorial3 = BuildTutorial("tutorialP2", t, 19, 20);
 
         GameObject wave = Node("fullWave", prefabs);
         wave.AddComponent<SpriteRenderer>();
@@ -627,16 +627,12 @@ public static class PlayerScene
     }
 
     // One text of what to do (_do) and, for a duel player, one for when done (_done, -1: none).
-    static Tutorial BuildTutorial(string _name, Transform _parent, int _do, int _done, bool _hand)
+    static Tutorial BuildTutorial(string _name, Transform _parent, int _do, int _done)
     {
         Tutorial tu = Comp<Tutorial>(_name, _parent);
         AddScreen(_name, tu.gameObject);
         tu.texts2 = new GameObject[] { Key("do", tu.transform, "screens", _do).gameObject };
         tu.texts3 = _done < 0 ? new GameObject[0] : new GameObject[] { Key("done", tu.transform, "screens", _done).gameObject };
-        if (_hand)
-        {
-            tu.hand = Comp<Image>("hand", tu.transform);
-        }
         tu.gameObject.SetActive(false);
         return tu;
     }
