@@ -252,15 +252,10 @@ public class Level
         return Mathf.Min(rounds[i].density + densityStep * (_roundsDone - i), densityMax);
     }
 
-    public TimeConfig GetTime(int _roundsDone, Round _round)
-    {
-        return GetTime(_roundsDone, _round, Game2.instance.time);
-    }
-
     /// <summary>
-    /// The clock for a new round, given the time left on the previous one.
+    /// The clock for a new round; survival adds its bonus to the time left on the previous one.
     /// </summary>
-    public TimeConfig GetTime(int _roundsDone, Round _round, float _timeLeft)
+    public TimeConfig GetTime(int _roundsDone, Round _round)
     {
         TimeConfig t = new TimeConfig();
         switch (sequencer)
@@ -271,7 +266,7 @@ public class Level
                 break;
             case Sequencer.Survival:
                 t.write = true;
-                t.newTime = _roundsDone == 0 ? time : _timeLeft + timeBonus;
+                t.newTime = _roundsDone == 0 ? time : Game2.instance.time + timeBonus;
                 break;
             case Sequencer.SurvivalMode:
                 // Zen has no clock.

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class LevelTests
@@ -53,10 +54,10 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.Standard, Level.StarValue.TotalTime, 3);
         l.time = 30;
-        Level.TimeConfig t = l.GetTime(0, l.rounds[0], 12);
+        Level.TimeConfig t = l.GetTime(0, l.rounds[0]);
         Assert.True(t.write);
         Assert.True(t.newTime >= 5999);
-        Assert.False(l.GetTime(1, l.rounds[1], 12).write);
+        Assert.False(l.GetTime(1, l.rounds[1]).write);
     }
 
     [Fact]
@@ -64,7 +65,7 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.Standard, Level.StarValue.Rounds, 3);
         l.time = 30;
-        Level.TimeConfig t = l.GetTime(2, l.rounds[2], 12);
+        Level.TimeConfig t = l.GetTime(2, l.rounds[2]);
         Assert.True(t.write);
         Assert.Equal(30, t.newTime);
     }
@@ -74,8 +75,8 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.TimeAttack, Level.StarValue.Rounds, 1, 6, 6, 6);
         l.time = 60;
-        Assert.Equal(60, l.GetTime(0, l.rounds[0], 0).newTime);
-        Assert.False(l.GetTime(1, l.rounds[0], 12).write);
+        Assert.Equal(60, l.GetTime(0, l.rounds[0]).newTime);
+        Assert.False(l.GetTime(1, l.rounds[0]).write);
     }
 
     [Fact]
@@ -84,8 +85,13 @@ public class LevelTests
         Level l = Make(Level.Sequencer.Survival, Level.StarValue.Rounds, 1, 8, 8, 8);
         l.time = 14;
         l.timeBonus = 7.5f;
-        Assert.Equal(14, l.GetTime(0, l.rounds[0], 0).newTime);
-        Level.TimeConfig t = l.GetTime(3, l.rounds[0], 2);
+        Assert.Equal(14, l.GetTime(0, l.rounds[0]).newTime);
+        // The game's clock (asleep: no scene) with 2 s left.
+        GameObject go = new GameObject("game");
+        go.SetActive(false);
+        Game2.instance = go.AddComponent<Game2>();
+        Game2.instance.time = 2;
+        Level.TimeConfig t = l.GetTime(3, l.rounds[0]);
         Assert.True(t.write);
         Assert.Equal(9.5f, t.newTime);
     }
@@ -95,11 +101,11 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.SurvivalMode, Level.StarValue.Rounds, 1);
         l.index = -1;
-        float first = l.GetTime(0, l.rounds[0], 0).newTime;
+        float first = l.GetTime(0, l.rounds[0]).newTime;
         Assert.True(first > 0);
-        Assert.True(l.GetTime(10, l.rounds[0], 0).newTime < first);
+        Assert.True(l.GetTime(10, l.rounds[0]).newTime < first);
         l.index = -3;
-        Assert.Equal(0, l.GetTime(10, l.rounds[0], 0).newTime);
+        Assert.Equal(0, l.GetTime(10, l.rounds[0]).newTime);
     }
 
     [Fact]
