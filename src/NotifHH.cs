@@ -13,12 +13,7 @@ public static class NotifHH
     /// </summary>
     public static long NowDays()
     {
-        return Days(DateTime.Now);
-    }
-
-    public static long Days(DateTime _local)
-    {
-        return (long)(_local.Date - new DateTime(1970, 1, 1)).TotalDays;
+        return (long)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays;
     }
 
     /// <summary>

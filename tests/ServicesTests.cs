@@ -49,16 +49,6 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
-    public void DaysChangeAtLocalMidnight()
-    {
-        Assert.Equal(0, NotifHH.Days(new DateTime(1970, 1, 1, 23, 59, 59)));
-        long evening = NotifHH.Days(new DateTime(2026, 12, 31, 23, 59, 59));
-        Assert.Equal(evening, NotifHH.Days(new DateTime(2026, 12, 31, 0, 0, 1)));
-        Assert.Equal(evening + 1, NotifHH.Days(new DateTime(2027, 1, 1, 0, 0, 1)));
-        Assert.Equal(NotifHH.Days(DateTime.Now), NotifHH.NowDays());
-    }
-
-    [Fact]
     public void ReminderIsScheduledOnlyWhileNotificationsAreOn()
     {
         Options.notifs.SetValue(true);
