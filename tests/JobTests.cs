@@ -336,10 +336,11 @@ public class JobTests
         PlayerSession s = new PlayerSession();
         string o = s.Play("click options\nwait 2.5\nclick options.notifs\nclick options.spanish\nclick options.notifs");
         string[] parts = o.Split("> click options.notifs");
-        Assert.Contains("[notification] scheduled \"Your puzzles miss you\"", parts[0]);
+        // For a day later.
+        Assert.Matches("\\[notification\\] scheduled \"Your puzzles miss you\" \"[^\"]*\" at " + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), parts[0]);
         Assert.Contains("[notification] cancelled", parts[1]);
         Assert.DoesNotContain("[notification] scheduled", parts[1]);
-        Assert.Matches("\\[notification\\] scheduled \"[^\"]*\" \"[^\"]*\" at ", parts[2]);
+        Assert.Contains("[notification] scheduled \"Tus puzles te echan de menos\"", parts[2]);
         Assert.DoesNotContain("Your puzzles miss you", parts[2]);
     }
 

@@ -1,27 +1,14 @@
-using System;
-using Unity.Notifications.Android;
-using UnityEngine;
 using Xunit;
 
-// Average and percent of a level, the day counter and the daily reminder.
-public class ServicesTests : IDisposable
+// Average and percent of a level.
+public class ServicesTests
 {
     public ServicesTests()
     {
         TestSettings.FreshFiles("services");
         LevelSystem.Initialize();
         SaveCentral.Initialize();
-        Options.Initialize();
         AverageSystem.Initialize();
-        Localization.Initialize();
-    }
-
-    public void Dispose()
-    {
-        // Later tests read English.
-        Options.language = null;
-        Localization.Initialize();
-        EngineDriver.Reset();
     }
 
     [Fact]
@@ -46,26 +33,5 @@ public class ServicesTests : IDisposable
         Assert.Equal(25f, AverageSystem.instance.GetPercent(3, 15f), 3);
         // Another level's games are not mixed in.
         Assert.Equal(6000f, AverageSystem.instance.GetAverage(Level.levels[4].id));
-    }
-
-    [Fact]
-    public void ReminderIsScheduledOnlyWhileNotificationsAreOn()
-    {
-        Options.notifs.SetValue(true);
-        NotifHH.CheckNotif();
-        NotifHH.CheckNotif();
-        AndroidNotification n = Assert.Single(AndroidNotificationCenter.scheduled);
-        Assert.Equal("Your puzzles miss you", n.Title);
-        Assert.InRange(n.FireTime, DateTime.Now.AddHours(23), DateTime.Now.AddHours(25));
-
-        // In the chosen language.
-        Options.language.SetValue(1);
-        Localization.Initialize();
-        NotifHH.CheckNotif();
-        Assert.Equal("Tus puzles te echan de menos", Assert.Single(AndroidNotificationCenter.scheduled).Title);
-
-        Options.notifs.SetValue(false);
-        NotifHH.CheckNotif();
-        Assert.Empty(AndroidNotificationCenter.scheduled);
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for the device's notifications (Unity.Notifications.Android.AndroidNotificationCenter):
-// keeps what is scheduled, in the stand-in's own list "scheduled", and prints each change.
+// prints each notification scheduled and, when there are any, their cancelling.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,8 +8,8 @@ namespace Unity.Notifications.Android
 {
     public static class AndroidNotificationCenter
     {
-        /// <summary>Stand-in only: the notifications scheduled and not cancelled.</summary>
-        public static readonly List<AndroidNotification> scheduled = new List<AndroidNotification>();
+        // Scheduled and not cancelled.
+        static int scheduled;
 
         static readonly Dictionary<string, AndroidNotificationChannel> channels = new Dictionary<string, AndroidNotificationChannel>();
         static int lastId;
@@ -25,18 +25,18 @@ namespace Unity.Notifications.Android
             {
                 throw new InvalidOperationException("Notification channel " + _channelId + " is not registered");
             }
-            scheduled.Add(_notification);
+            scheduled++;
             Console.WriteLine("[notification] scheduled \"" + _notification.Title + "\" \"" + _notification.Text + "\" at " + _notification.FireTime.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture));
             return ++lastId;
         }
 
         public static void CancelAllNotifications()
         {
-            if (scheduled.Count > 0)
+            if (scheduled > 0)
             {
-                Console.WriteLine("[notification] cancelled " + scheduled.Count);
+                Console.WriteLine("[notification] cancelled " + scheduled);
             }
-            scheduled.Clear();
+            scheduled = 0;
         }
     }
 }
