@@ -10,10 +10,6 @@ namespace UnityEngine.UI
         public Color normalColor;
         public Color highlightedColor;
         public Color pressedColor;
-        public Color selectedColor;
-        public Color disabledColor;
-        public float colorMultiplier;
-        public float fadeDuration;
 
         public static ColorBlock defaultColorBlock
         {
@@ -23,10 +19,6 @@ namespace UnityEngine.UI
                 c.normalColor = Color.white;
                 c.highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f);
                 c.pressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
-                c.selectedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f);
-                c.disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5f);
-                c.colorMultiplier = 1f;
-                c.fadeDuration = 0.1f;
                 return c;
             }
         }

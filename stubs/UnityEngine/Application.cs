@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string version { get { return "1.0"; } }
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string _url)
@@ -24,7 +23,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            systemLanguage = SystemLanguage.English;
         }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
 
         public Touch(int _fingerId, TouchPhase _phase, Vector2 _position, Vector2 _deltaPosition)
         {
@@ -15,7 +14,6 @@ namespace UnityEngine
             phase = _phase;
             position = _position;
             deltaPosition = _deltaPosition;
-            tapCount = 1;
         }
     }
 }
