@@ -485,7 +485,8 @@ public class Drawing
     {
         if (input.Count > 0) patataInput = rd.Next(input.Count);
         var l = input.Count > 0 ? input[patataInput] : null;
-        var cells = Pick(1, delegate (int x, int y) {
+        var cells = Pick(1, delegate (int x, int y)
+        {
             return map[x, y].rstate != 0 && (x != patataX || y != patataY) && (l == null || l[x, y].rstate == 0);
         });
         if (cells.Count == 0) return;
