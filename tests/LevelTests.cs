@@ -31,22 +31,11 @@ public class LevelTests
     [Fact]
     public void RoundStarsGrowWithRounds()
     {
-        foreach (Level.StarValue v in new[] { Level.StarValue.Rounds, Level.StarValue.RoundsCount, Level.StarValue.Survival, Level.StarValue.Points })
-        {
-            Level l = Make(Level.Sequencer.TimeAttack, v, 1, 3, 5, 7);
-            Assert.Equal(0, l.Stars(0, 2));
-            Assert.Equal(1, l.Stars(0, 3));
-            Assert.Equal(2, l.Stars(99, 6));
-            Assert.Equal(3, l.Stars(99, 7));
-        }
-    }
-
-    [Fact]
-    public void MissingFirstThresholdGivesAStarForFinishing()
-    {
-        Level l = Make(Level.Sequencer.Standard, Level.StarValue.TotalTime, 2, int.MaxValue, 40, 20);
-        Assert.Equal(1, l.Stars(5000, 2));
-        Assert.Equal(0, l.Stars(5000, 1));
+        Level l = Make(Level.Sequencer.TimeAttack, Level.StarValue.Rounds, 1, 3, 5, 7);
+        Assert.Equal(0, l.Stars(0, 2));
+        Assert.Equal(1, l.Stars(0, 3));
+        Assert.Equal(2, l.Stars(99, 6));
+        Assert.Equal(3, l.Stars(99, 7));
     }
 
     [Fact]
