@@ -164,6 +164,7 @@ public class JobTests
         string[] shows = o.Split("> show");
         Assert.Contains("[survival] SURVIVAL | Best: 0 | Play", shows[1]);
         Assert.Contains("[survival] SURVIVAL | Best: 2 | Score: 2 | New best!", shows[shows.Length - 2]);
+        Assert.DoesNotContain("[result]", shows[shows.Length - 2]);
         Assert.Contains("[ingame]\ntimer:", Last(o));
     }
 
