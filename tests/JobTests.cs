@@ -322,6 +322,8 @@ public class JobTests
         PlayerSession s = new PlayerSession();
         // A campaign game, the options, then a zen game: the next start is on the menu.
         s.Play(Map + "click level1\nwait 2\n", PlayerSession.Solve("[result]"), "wait 1.5\nclick result.continue\nwait 2\nclick options\nwait 2.5\nclick options.music\nclick options.portuguese\nclick options.back\nwait 2\nclick menu.zen\nwait 2\n" + Pause + "click pause.menu\nwait 2");
+        // The daily offer's day is kept too.
+        Assert.Equal("s" + (long)(System.DateTime.Now.Date - new System.DateTime(1970, 1, 1)).TotalDays, s.Pref("premDay"));
         string o = s.Play("show\n" + Map + "show\nclick options\nwait 2.5\nshow");
         string[] shows = o.Split("> show");
         Assert.DoesNotContain("[map]", shows[1]);

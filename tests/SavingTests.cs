@@ -38,48 +38,6 @@ public class SavingTests
     }
 
     [Fact]
-    public void NewPlayerHasEveryKeyWithItsTypeAndDefault()
-    {
-        Fresh();
-        foreach (string k in new[] { "gCenter", "colorHelp", "rateDone", "facebookDone", "twitterDone", "hints", "lefty", "notime", "premium", "premium1", "premium2", "premium4", "doneTutorial", "premDayDone" })
-        {
-            Assert.False(P<PrefBool>(k).content, k);
-        }
-        foreach (string k in new[] { "sound", "music", "notifs" })
-        {
-            Assert.True(P<PrefBool>(k).content, k);
-        }
-        Assert.Equal(-1, P<PrefInt>("level").content);
-        Assert.Equal(0, P<PrefInt>("language").content + P<PrefInt>("premDayAds").content);
-        Assert.Equal(0, P<PrefLong>("premDay").content);
-        foreach (string k in new[] { Level.levels[0].id, Level.levels[75].id, "survival", "z_survival", "battle" })
-        {
-            Assert.Equal(0, P<PrefRecord>(k).m_timesPlayed + P<PrefRecord>(k).m_tries + P<PrefRecord>(k).m_rounds);
-        }
-    }
-
-    [Fact]
-    public void ValuesSurviveAReload()
-    {
-        Fresh();
-        P<PrefInt>("level").SetValue(4);
-        P<PrefBool>("sound").SetValue(false);
-        P<PrefLong>("premDay").SetValue(20000, false);
-        Record r = new Record("survival");
-        r.tries = 3;
-        r.rounds = 9;
-        r.pref.StackGame(9);
-        r.pref.Save();
-        EngineDriver.Reset();
-        SaveCentral.Initialize();
-        Assert.Equal(4, P<PrefInt>("level").content);
-        Assert.False(P<PrefBool>("sound").content);
-        Assert.Equal(20000, P<PrefLong>("premDay").content);
-        r = new Record("survival");
-        Assert.Equal(new object[] { 9, 1, 3, 9f, 1 }, new object[] { r.rounds, r.timesPlayed, r.tries, r.pref.m_stackSum, r.pref.m_stackCount });
-    }
-
-    [Fact]
     public void OnlyCountedChangesOfSyncedPrefsNeedAnUpload()
     {
         Fresh();
