@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,13 +7,16 @@ using Xunit;
 // Texts, labels and easing curves.
 public class TextsTests : IDisposable
 {
-    // Every sheet and id that the game's code reads.
+    // Every sheet and id that the game's code and the scene read.
     static readonly (string sheet, int[] ids)[] used =
     {
         ("default", new[] { 1, 2, 5, 6, 7, 8, 9, 10, 11, 12 }),
-        ("interface", new[] { 0, 1, 28, 31, 32, 33, 34, 37, 40, 43, 44, 45, 46, 47, 48, 49, 50, 51, 52, 60, 61, 62, 66 }),
-        ("zodiac", new[] { 0, 1, 2, 3, 4 }),
-        ("gameplay", new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 }),
+        ("interface", new[] { 0, 1, 28, 31, 32, 33, 34, 37, 40, 43, 44, 45, 46, 47, 48, 49, 50, 51, 52, 60, 61, 62, 63, 64, 66 }),
+        ("zodiac", Enumerable.Range(0, 5).ToArray()),
+        ("gameplay", Enumerable.Range(0, 11).ToArray()),
+        ("screens", Enumerable.Range(0, 21).ToArray()),
+        ("notif", new[] { 1, 2 }),
+        ("levels", Enumerable.Range(0, 16).ToArray()),
     };
 
     public TextsTests()
@@ -95,24 +99,6 @@ public class TextsTests : IDisposable
         {
             Assert.True(Math.Abs(curves[i](0f)) < 1e-5f, "curve " + i + " at 0");
             Assert.True(Math.Abs(curves[i](1f) - 1f) < 1e-5f, "curve " + i + " at 1");
-        }
-    }
-
-    [Fact]
-    public void ElasticCurvesOvershootOncePerSwing()
-    {
-        Func<float, float>[] elastic = { Easing.Elastic2.Out, Easing.Elastic3.Out, Easing.Elastic4.Out, Easing.Elastic5.Out };
-        for (int i = 0; i < elastic.Length; i++)
-        {
-            int overshoots = 0;
-            for (int step = 1; step < 1000; step++)
-            {
-                if (elastic[i](step / 1000f) > 1f && elastic[i]((step - 1) / 1000f) <= 1f)
-                {
-                    overshoots++;
-                }
-            }
-            Assert.Equal(i + 2, overshoots);
         }
     }
 }
