@@ -24,7 +24,6 @@ public class Level
     public int index;
     public string id;
     public List<Round> rounds;
-    public int zone;
     // A campaign level's lines on the map, read with its options.
     public ArchlevelLevel shape;
 
@@ -156,7 +155,6 @@ public class Level
 
         switch (key)
         {
-            case "zone": zone = int.Parse(value); break;
             case "seq": sequencer = Parse<Sequencer>(value); break;
             case "star": starValue = Parse<StarValue>(value); break;
             case "goal": starValues = Ints(value); break;
@@ -254,15 +252,10 @@ public class Level
         return Mathf.Min(rounds[i].density + densityStep * (_roundsDone - i), densityMax);
     }
 
-    public TimeConfig GetTime(int _roundsDone, Round _round)
-    {
-        return GetTime(_roundsDone, _round, Game2.instance.time);
-    }
-
     /// <summary>
-    /// The clock for a new round, given the time left on the previous one.
+    /// The clock for a new round; survival adds its bonus to the time left on the previous one.
     /// </summary>
-    public TimeConfig GetTime(int _roundsDone, Round _round, float _timeLeft)
+    public TimeConfig GetTime(int _roundsDone, Round _round)
     {
         TimeConfig t = new TimeConfig();
         switch (sequencer)
@@ -273,7 +266,7 @@ public class Level
                 break;
             case Sequencer.Survival:
                 t.write = true;
-                t.newTime = _roundsDone == 0 ? time : _timeLeft + timeBonus;
+                t.newTime = _roundsDone == 0 ? time : Game2.instance.time + timeBonus;
                 break;
             case Sequencer.SurvivalMode:
                 // Zen has no clock.

@@ -164,6 +164,7 @@ public class JobTests
         string[] shows = o.Split("> show");
         Assert.Contains("[survival] SURVIVAL | Best: 0 | Play", shows[1]);
         Assert.Contains("[survival] SURVIVAL | Best: 2 | Score: 2 | New best!", shows[shows.Length - 2]);
+        Assert.DoesNotContain("[result]", shows[shows.Length - 2]);
         Assert.Contains("[ingame]\ntimer:", Last(o));
     }
 
@@ -325,6 +326,8 @@ public class JobTests
         PlayerSession s = new PlayerSession();
         // A campaign game, the options, then a zen game: the next start is on the menu.
         s.Play(Map + "click level1\nwait 2\n", PlayerSession.Solve("[result]"), "wait 1.5\nclick result.continue\nwait 2\nclick options\nwait 2.5\nclick options.music\nclick options.portuguese\nclick options.back\nwait 2\nclick menu.zen\nwait 2\n" + Pause + "click pause.menu\nwait 2");
+        // The daily offer's day is kept too.
+        Assert.Equal("s" + (long)(System.DateTime.Now.Date - new System.DateTime(1970, 1, 1)).TotalDays, s.Pref("premDay"));
         string o = s.Play("show\n" + Map + "show\nclick options\nwait 2.5\nshow");
         string[] shows = o.Split("> show");
         Assert.DoesNotContain("[map]", shows[1]);
@@ -340,10 +343,11 @@ public class JobTests
         PlayerSession s = new PlayerSession();
         string o = s.Play("click options\nwait 2.5\nclick options.notifs\nclick options.spanish\nclick options.notifs");
         string[] parts = o.Split("> click options.notifs");
-        Assert.Contains("[notification] scheduled \"Your puzzles miss you\"", parts[0]);
+        // For a day later.
+        Assert.Matches("\\[notification\\] scheduled \"Your puzzles miss you\" \"[^\"]*\" at " + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), parts[0]);
         Assert.Contains("[notification] cancelled", parts[1]);
         Assert.DoesNotContain("[notification] scheduled", parts[1]);
-        Assert.Matches("\\[notification\\] scheduled \"[^\"]*\" \"[^\"]*\" at ", parts[2]);
+        Assert.Contains("[notification] scheduled \"Tus puzles te echan de menos\"", parts[2]);
         Assert.DoesNotContain("Your puzzles miss you", parts[2]);
     }
 

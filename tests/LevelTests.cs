@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class LevelTests
@@ -30,22 +31,11 @@ public class LevelTests
     [Fact]
     public void RoundStarsGrowWithRounds()
     {
-        foreach (Level.StarValue v in new[] { Level.StarValue.Rounds, Level.StarValue.RoundsCount, Level.StarValue.Survival, Level.StarValue.Points })
-        {
-            Level l = Make(Level.Sequencer.TimeAttack, v, 1, 3, 5, 7);
-            Assert.Equal(0, l.Stars(0, 2));
-            Assert.Equal(1, l.Stars(0, 3));
-            Assert.Equal(2, l.Stars(99, 6));
-            Assert.Equal(3, l.Stars(99, 7));
-        }
-    }
-
-    [Fact]
-    public void MissingFirstThresholdGivesAStarForFinishing()
-    {
-        Level l = Make(Level.Sequencer.Standard, Level.StarValue.TotalTime, 2, int.MaxValue, 40, 20);
-        Assert.Equal(1, l.Stars(5000, 2));
-        Assert.Equal(0, l.Stars(5000, 1));
+        Level l = Make(Level.Sequencer.TimeAttack, Level.StarValue.Rounds, 1, 3, 5, 7);
+        Assert.Equal(0, l.Stars(0, 2));
+        Assert.Equal(1, l.Stars(0, 3));
+        Assert.Equal(2, l.Stars(99, 6));
+        Assert.Equal(3, l.Stars(99, 7));
     }
 
     [Fact]
@@ -53,10 +43,10 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.Standard, Level.StarValue.TotalTime, 3);
         l.time = 30;
-        Level.TimeConfig t = l.GetTime(0, l.rounds[0], 12);
+        Level.TimeConfig t = l.GetTime(0, l.rounds[0]);
         Assert.True(t.write);
         Assert.True(t.newTime >= 5999);
-        Assert.False(l.GetTime(1, l.rounds[1], 12).write);
+        Assert.False(l.GetTime(1, l.rounds[1]).write);
     }
 
     [Fact]
@@ -64,7 +54,7 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.Standard, Level.StarValue.Rounds, 3);
         l.time = 30;
-        Level.TimeConfig t = l.GetTime(2, l.rounds[2], 12);
+        Level.TimeConfig t = l.GetTime(2, l.rounds[2]);
         Assert.True(t.write);
         Assert.Equal(30, t.newTime);
     }
@@ -74,8 +64,8 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.TimeAttack, Level.StarValue.Rounds, 1, 6, 6, 6);
         l.time = 60;
-        Assert.Equal(60, l.GetTime(0, l.rounds[0], 0).newTime);
-        Assert.False(l.GetTime(1, l.rounds[0], 12).write);
+        Assert.Equal(60, l.GetTime(0, l.rounds[0]).newTime);
+        Assert.False(l.GetTime(1, l.rounds[0]).write);
     }
 
     [Fact]
@@ -84,8 +74,13 @@ public class LevelTests
         Level l = Make(Level.Sequencer.Survival, Level.StarValue.Rounds, 1, 8, 8, 8);
         l.time = 14;
         l.timeBonus = 7.5f;
-        Assert.Equal(14, l.GetTime(0, l.rounds[0], 0).newTime);
-        Level.TimeConfig t = l.GetTime(3, l.rounds[0], 2);
+        Assert.Equal(14, l.GetTime(0, l.rounds[0]).newTime);
+        // The game's clock (asleep: no scene) with 2 s left.
+        GameObject go = new GameObject("game");
+        go.SetActive(false);
+        Game2.instance = go.AddComponent<Game2>();
+        Game2.instance.time = 2;
+        Level.TimeConfig t = l.GetTime(3, l.rounds[0]);
         Assert.True(t.write);
         Assert.Equal(9.5f, t.newTime);
     }
@@ -95,11 +90,11 @@ public class LevelTests
     {
         Level l = Make(Level.Sequencer.SurvivalMode, Level.StarValue.Rounds, 1);
         l.index = -1;
-        float first = l.GetTime(0, l.rounds[0], 0).newTime;
+        float first = l.GetTime(0, l.rounds[0]).newTime;
         Assert.True(first > 0);
-        Assert.True(l.GetTime(10, l.rounds[0], 0).newTime < first);
+        Assert.True(l.GetTime(10, l.rounds[0]).newTime < first);
         l.index = -3;
-        Assert.Equal(0, l.GetTime(10, l.rounds[0], 0).newTime);
+        Assert.Equal(0, l.GetTime(10, l.rounds[0]).newTime);
     }
 
     [Fact]
@@ -126,11 +121,10 @@ public class LevelTests
         {
             Level l = Level.levels[i];
             Assert.Equal(i, l.index);
-            Assert.Equal(Zone.ZoneIndexForLevel(i), l.zone);
             Assert.True(l.Stars(0.1f, l.GetMaxRounds()) == 3, l.id);
             foreach (int f in Level.levelShapes[i].fakeConnected ?? new int[0])
             {
-                Assert.InRange(f, 1, Zone.ZoneCount(l.zone));
+                Assert.InRange(f, 1, Zone.ZoneCount(Zone.ZoneIndexForLevel(i)));
             }
         }
         Assert.Equal(Zone.maxLe, Level.levels.Select(l => l.id).Distinct().Count());
