@@ -6,6 +6,7 @@ using Firebase;
 using System;
 using UnityEngine;
 using Firebase.Auth;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,6 +44,8 @@ public static class Octahedron
     static Action<bool> actionEndTemp;
     // Para saber si ha acabado el proceso de Uploading/Syncroing
     public static bool processing = false;
+    // Counts started processes, so a watchdog only ends the one it was started for
+    static int processCount = 0;
 
     // REFERENCIAS DE FIREBASE --------
 
@@ -138,9 +141,9 @@ public static class Octahedron
         if (!logged && !logging)
         {
             logging = true;
-            // The continuation may run off the main thread, and logging is cleared before the
-            // result is checked so a failed attempt can be retried by the next Check.
-            auth.SignInAnonymouslyAsync().ContinueWith(task => {
+            // The continuation runs on the main thread, and logging is cleared before the result is
+            // checked so a failed attempt can be retried by the next Check.
+            auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task => {
                 logging = false;
 
                 // Problemoca
@@ -231,12 +234,12 @@ public static class Octahedron
     }
 
     // Timeout de proceso de enganche a la nube, que setea el processing a false
-    public static IEnumerator DeadTrigger(AS_CoroutineCaller _caller)
+    public static IEnumerator DeadTrigger(AS_CoroutineCaller _caller, int _process)
     {
         // Watchdog: if the cloud chain has not ended after 10 seconds, it is closed as a failure
         // so later Checks aren't blocked forever.
         yield return new WaitForSeconds(10);
-        if (processing)
+        if (processing && _process == processCount)
         {
             SetProcessing(false, false);
         }
@@ -288,7 +291,7 @@ public static class Octahedron
             SetProcessing(true, false);
             // The watchdog starts before any request, so each started process has its own timeout.
             AS_CoroutineCaller c = AS_CoroutineCaller.Create();
-            c.StartCoroutine(DeadTrigger(c));
+            c.StartCoroutine(DeadTrigger(c, ++processCount));
 
             // 1Âº - COMPRUEBA LA ID
 
@@ -318,6 +321,7 @@ public static class Octahedron
             // Reiniciamos el sistema
             gc_id.SetValue(null, false);
             id.SetValue(null, false);
+            registeredDevice.SetValue(false, false);
         }
 
         Debug.Log(id.content);
@@ -349,9 +353,9 @@ public static class Octahedron
             // most once per local save.
             FirebaseDatabase.DefaultInstance
              .GetReference("users").Child(id.content).Child("devices")
-             .GetValueAsync().ContinueWith(task =>
+             .GetValueAsync().ContinueWithOnMainThread(task =>
              {
-                 if (task.IsCompleted)
+                 if (!task.IsFaulted && !task.IsCanceled)
                  {
                      bool includes = false;
                      DataSnapshot snapshot = task.Result;
@@ -371,7 +375,7 @@ public static class Octahedron
 
                          childUpdates["/users/" + id.content + "/devices/" + Helpers.uniqueID] = DateTime.UtcNow.ToString();
 
-                         reference.UpdateChildrenAsync(childUpdates).ContinueWith(task2 =>
+                         reference.UpdateChildrenAsync(childUpdates).ContinueWithOnMainThread(task2 =>
                          {
                              if (!task2.IsFaulted)
                              {
@@ -394,7 +398,7 @@ public static class Octahedron
         {
             FirebaseDatabase.DefaultInstance
             .GetReference("references").Child(Ranking.id)
-            .GetValueAsync().ContinueWith(task =>
+            .GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 // Si ha fallado o cancelado:
                 if (task.IsFaulted || task.IsCanceled)
@@ -441,7 +445,7 @@ public static class Octahedron
             // Only the ranking-id to user-id mapping is written here; the local ids change after
             // the write succeeds.
             childUpdates["/references/" + Ranking.id] = key;
-            reference.UpdateChildrenAsync(childUpdates).ContinueWith(task =>
+            reference.UpdateChildrenAsync(childUpdates).ContinueWithOnMainThread(task =>
             {
                 if (task.IsCompleted)
                 {
@@ -511,7 +515,7 @@ public static class Octahedron
 
         // Success ends processing before SaveCentral hears of the upload; a fault ends it as
         // failed without notifying SaveCentral.
-        reference.UpdateChildrenAsync(childUpdates).ContinueWith(task =>
+        reference.UpdateChildrenAsync(childUpdates).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted || task.IsCanceled)
             {
@@ -521,6 +525,11 @@ public static class Octahedron
             {
                 Debug.Log("OCTAHEDRON UPLOADED");
                 SetProcessing(false, true);
+                if (refresh)
+                {
+                    // Set again after the end, so the next Check still looks the id up at once
+                    lastTime = Time.time - interTime;
+                }
                 SaveCentral.EndedUpload(task.IsCompleted);
             }
         });
@@ -544,11 +553,11 @@ public static class Octahedron
         // El FirebaseDatabase.DefaultInstance.GetReference obtiene el nodo del id recogido en la variable "id"
         FirebaseDatabase.DefaultInstance
                 .GetReference("users").Child(id.content).Child(game).Child("saveCountServer")
-                .GetValueAsync().ContinueWith(task =>
+                .GetValueAsync().ContinueWithOnMainThread(task =>
                 {
                     // Si se ha terminado la consulta es que el valor ha llegado correctamente, en otro caso, no podemos hacer NADA, probablemente
                     // no sea por conexiÃ³n sino por problemas de los servidores de firebase o alguna cosa muy extraÃ±a
-                    if (task.IsCompleted)
+                    if (!task.IsFaulted && !task.IsCanceled)
                     {
                         // -1 stands for a missing server count, so any local count counts as
                         // different and triggers a merge.
@@ -570,9 +579,9 @@ public static class Octahedron
                             // Se atrae el nodo de la id con to lo d'adentro (informació + register d'aquest jugador)
                             FirebaseDatabase.DefaultInstance
                                 .GetReference("users").Child(id.content).Child(game)
-                                .GetValueAsync().ContinueWith(task2 =>
+                                .GetValueAsync().ContinueWithOnMainThread(task2 =>
                                 {
-                                    if (task2.IsCompleted)
+                                    if (!task2.IsFaulted && !task2.IsCanceled)
                                     {
                                         Debug.Log("OCTAHEDRON MERGE");
                                         // Lanzamos el fusionado que sube los datos al servidor (si toca) y setea todos los locales con el server value

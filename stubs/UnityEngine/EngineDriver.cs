@@ -32,6 +32,9 @@ namespace UnityEngine
         private static int running;
         private static FrameScheduler scheduler = new FrameScheduler();
 
+        /// <summary>The frames' scheduler: what runs on it runs on the engine's main thread.</summary>
+        internal static TaskScheduler MainThread { get { return scheduler; } }
+
         private class Timed
         {
             public float due;
