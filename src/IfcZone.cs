@@ -155,6 +155,9 @@ public class IfcZone : MonoBehaviour {
             }
             unions.Clear();
             loaded = false;
+            // The title and panel given up here are the ones handed out next.
+            ttextSwap = ttext == ttext1;
+            starsleftSwap = starsLeft == starsleft1;
             ttext = null;
         }
     }

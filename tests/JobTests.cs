@@ -50,7 +50,8 @@ public class JobTests
     public void Job02_CampaignMapTurnsAndGoesBack()
     {
         PlayerSession s = new PlayerSession();
-        string o = s.Play(Map + "show\nclick map.right\nwait 2\nshow\nswipe 3 0 -3 0\nwait 2\nshow\nswipe -3 0 3 0\nwait 2\nshow\nkey escape\nwait 2\nshow");
+        string o = s.Play(Map + "show\nclick map.right\nwait 2\nshow\nswipe 3 0 -3 0\nwait 2\nshow\nswipe -3 0 3 0\nwait 2\nshow\n"
+            + "swipe 2.2 0 0 0\nswipe -2.2 0 0 0\nwait 0.3\nswipe -2.2 0 0 0\nwait 0.4\nshow\nwait 2\nkey escape\nwait 2\nshow");
         string[] shows = o.Split("> show");
         Assert.Contains("[map] ARIES", shows[1]);
         Assert.Contains("levels (zone 1/5): 1> 2# 3#", shows[1]);
@@ -58,8 +59,11 @@ public class JobTests
         Assert.Contains("levels (zone 2/5): 11# 12#", shows[2]);
         Assert.Contains("[map] GEMINI", shows[3]);
         Assert.Contains("[map] TAURUS", shows[4]);
-        Assert.Contains("[menu]", shows[5]);
-        Assert.DoesNotContain("[map]", shows[5]);
+        // Zone 3 was loaded and given up while zone 2 stayed: zone 1, loaded beside zone 2, has a
+        // title of its own.
+        Assert.Contains("[map] ARIES", shows[5]);
+        Assert.Contains("[menu]", shows[6]);
+        Assert.DoesNotContain("[map]", shows[6]);
     }
 
     [Fact]
