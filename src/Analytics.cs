@@ -12,7 +12,7 @@ public static class Analytics
     {
         Exit, BackToMenu, Sound, Music, GCenter, ColorHelp, Lefty, NoTime, Tips, Quit,
         English, Spanish, Portuguese, RateUs, Facebook, Twitter, MoreGames, Credits, Code,
-        Ranking, Achievement
+        Ranking, Achievement, Notifications, Restore
     }
 
     public enum CampanaButtons { Nivel1, Opciones, Flechita, Swipe }

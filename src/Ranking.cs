@@ -195,7 +195,6 @@ public static class Ranking
 				if (success)
 				{
 					RefreshZen();
-					Social.ShowLeaderboardUI();
 					PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardIDzen, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, null);
 				}
 				else

@@ -152,14 +152,14 @@ public class Record
 		
 		if (_rounds > _rounds2 ||
 			(_rounds == _rounds2 && _diffTime < 0) ||
-			(_rounds == _rounds2 && _time == _time2 && _errors < _errors2))
+			(_rounds == _rounds2 && _diffTime == 0 && _errors < _errors2))
 		{
 			result = RecordSyncResult.BestNew;
 		}
 		else if (
 			_rounds < _rounds2 ||
 			(_rounds == _rounds2 && _diffTime > 0) ||
-			(_rounds == _rounds2 && _time == _time2 && _errors > _errors2))
+			(_rounds == _rounds2 && _diffTime == 0 && _errors > _errors2))
 		{
 			result = RecordSyncResult.BestPrev;
 		}

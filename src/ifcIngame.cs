@@ -742,7 +742,7 @@ public class ifcIngame : MonoBehaviour
                 // hidden period.
                 if ((Game2.instance.currentLevel.sequencer != Level.Sequencer.SurvivalMode && Game2.instance.currentLevel.index != 0) || Game2.instance.roundsDone > 1)
                 {
-                    time = Mathf.Clamp01(time + Time.deltaTime * 0.5f);
+                    time = Mathf.Clamp01(time + _delta * 0.5f);
                     easeTime = Easing.Elastic3.Out(time);
                     localPosHeader.y = (1 - easeTime) * hiddenHeader + easeTime * sHeader;
                     localPosFooter.y = (1 - easeTime) * hiddenFooter + easeTime * sFooter;
@@ -754,7 +754,7 @@ public class ifcIngame : MonoBehaviour
                 {
                     // Clamped to 0.5 so the exit never starts from beyond the halfway point, which
                     // keeps the elastic exit short.
-                    time = Mathf.Clamp(time - Time.deltaTime * 0.5f, 0, 0.5f);
+                    time = Mathf.Clamp(time - _delta * 0.5f, 0, 0.5f);
                     easeTime = Easing.Elastic3.In(1 - time);
                     localPosFooter.y = (1 - easeTime) * sFooter + easeTime * hiddenFooter;
                     localPosHeader.y = (1 - easeTime) * sHeader + easeTime * hiddenHeader;

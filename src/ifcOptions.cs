@@ -144,7 +144,7 @@ public class ifcOptions : PopUp {
         Refresh();
         NotifHH.CheckNotif();
         MelvovexAudio.WEvent("click_alternate");
-        Analytics.OptionsButton(Analytics.OptionsButtons.Tips);
+        Analytics.OptionsButton(Analytics.OptionsButtons.Notifications);
     }
 
     public override void Gone()
@@ -202,7 +202,6 @@ public class ifcOptions : PopUp {
     /// </summary>
     public void ClickVersion()
     {
-        Refresh();
         Purchases.noadsDebug--;
         if (Purchases.noadsDebug == 0)
         {
@@ -212,6 +211,7 @@ public class ifcOptions : PopUp {
         {
             Purchases.noadsDebug = 10;
         }
+        Refresh();
     }
 
     /// <summary>
@@ -496,7 +496,7 @@ public class ifcOptions : PopUp {
     {
         MelvovexAudio.WEvent("click_positive");
         Purchases.instance.RestorePurchases();
-        Analytics.OptionsButton(Analytics.OptionsButtons.Code);
+        Analytics.OptionsButton(Analytics.OptionsButtons.Restore);
     }
 
     public void OpenLeaderboards()
