@@ -527,7 +527,7 @@ public static class Octahedron
                 SetProcessing(false, true);
                 if (refresh)
                 {
-                    // Set again after the end, so the next Check still looks the id up at once
+                    // Set after the end, so the next Check looks the id up at once
                     lastTime = Time.time - interTime;
                 }
                 SaveCentral.EndedUpload(task.IsCompleted);
@@ -537,11 +537,10 @@ public static class Octahedron
         // Si hubo rollback, refrescamos el id poleando a reference para ver si estaba ligado a otro id
         if (refresh)
         {
-            // Runs right after the upload starts; with the ids cleared and lastTime one interval
-            // back, the next Check looks the id up again.
+            // Runs right after the upload starts; with the ids cleared, the next Check looks the id
+            // up again, due at once when the upload has ended.
             id.SetValue(null, false);
             gc_id.SetValue(null, false);
-            lastTime = Time.time - interTime;
         }
     }
 
