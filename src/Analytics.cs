@@ -46,7 +46,7 @@ public static class Analytics
 
     public static void BajarCampana() { Send("BajarCampana", new Dictionary<string, object>()); }
 
-    public static void ResturnFromBackground() { Send("ResturnFromBackground", new Dictionary<string, object>()); }
+    public static void ReturnFromBackground() { Send("ReturnFromBackground", new Dictionary<string, object>()); }
 
     public static void PreLevel() { Send("PreLevel", new Dictionary<string, object>()); }
 

@@ -259,7 +259,7 @@ public class Game2 : MonoBehaviour
         p1_points = 0; p2_points = 0;
 
         var level = new Level(-2, "battle", new Round[] { new Round(Drawing.GamePlay.Multiplayer, 8, 12, 0.25f, new Sym(Sym.Position.Center, Sym.Display.Line, true)) });
-        level.standardSequencerRounds = 7;
+        level.standardSequencerRounds = duelRounds;
         level.multiplayer = true;
         SetupLevel(level);
 
@@ -1003,14 +1003,14 @@ public class Game2 : MonoBehaviour
             // every id passed through GetTouch when it first appeared.
             allTouches.Add(touch);
         } else {
-            bool themeShow = (currentDrawing.patataExploded && tapInfo.input == currentDrawing.patataInput && !HideDrawing.instance.Check(_position));
+            bool onMold = (currentDrawing.patataExploded && tapInfo.input == currentDrawing.patataInput && !HideDrawing.instance.Check(_position));
 
             if (_phase == TouchPhase.Began) {
                 touch.lastci = null;
                 touch.ci = null;
 
                 // The layer is fixed when the touch begins and kept for its whole drag.
-                touch.layer = themeShow ? TouchLayer.Mold : TouchLayer.Cubis;
+                touch.layer = onMold ? TouchLayer.Mold : TouchLayer.Cubis;
             }
 
             touch.lastci = touch.ci;
@@ -1019,7 +1019,7 @@ public class Game2 : MonoBehaviour
             if (touch.layer == TouchLayer.Cubis) {
                 // A cell fires once per entry, so dragging over it does not toggle it repeatedly.
                 // In Ejercito only the initial press counts.
-                if (!themeShow && touch.ci != null && touch.lastci != touch.ci) {
+                if (!onMold && touch.ci != null && touch.lastci != touch.ci) {
                     if (Game2.instance.currentRound.gameplay != Drawing.GamePlay.Ejercito || _phase == TouchPhase.Began)
                         ci.MDown();
                 }
@@ -1069,9 +1069,9 @@ public class Game2 : MonoBehaviour
         Vector3 worldPoint = Camera.main.ScreenToWorldPoint(_screenPoint);
         worldPoint.z = 0;
 
-        var ci = (CubiInstance)null;
+        CubiInstance ci = null;
         int input = 0;
-        float closedDist = float.MaxValue;
+        float closestDist = float.MaxValue;
 
         for (int i = 0; i < this.reflex_quad.Length; ++i) {
             if (reflex_quad[i].instances != null) {
@@ -1084,9 +1084,9 @@ public class Game2 : MonoBehaviour
                     if (c != null) {
                         var cd = (worldPoint - c.transform.position).sqrMagnitude;
 
-                        if (cd < closedDist) {
+                        if (cd < closestDist) {
                             ci = c; input = i;
-                            closedDist = cd;
+                            closestDist = cd;
                         }
                     }
                 }
@@ -1095,7 +1095,7 @@ public class Game2 : MonoBehaviour
 
         // Squared distance, so a tap must land within about 1.41 world units of the nearest cell
         // on an input board.
-        if (closedDist < 2)
+        if (closestDist < 2)
             return new TapInfo() { ci = ci, input = input };
         else
             return new TapInfo() { ci = null };

@@ -15,12 +15,11 @@ public static class Helpers
             // Agafem l'activitat actual de l'UnityPlayer
             AndroidJavaObject currentActivityObject = player.GetStatic<AndroidJavaObject>("currentActivity");
             // Agafem el content resolver de l'activitat
-            AndroidJavaObject aux = currentActivityObject.Call<AndroidJavaObject>("getContentResolver");
+            AndroidJavaObject contentResolver = currentActivityObject.Call<AndroidJavaObject>("getContentResolver");
             // Classe de settings segurs d'android per consultar la id del device
             AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
             // En fi, que ens pilli la id del device (ANDROID_ID, en teoria la que s'ha de fer servir en comptes de l'IMEI)
-            string ANDROID_ID = secure.CallStatic<string>("getString", aux, "android_id");
-            return ANDROID_ID;
+            return secure.CallStatic<string>("getString", contentResolver, "android_id");
         }
     }
 

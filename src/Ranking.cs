@@ -262,7 +262,7 @@ public static class Ranking
 		{
 			return;
 		}
-		for (int zone = 0; zone < 5; ++zone)
+		for (int zone = 0; zone < Zone.maxZones; ++zone)
 		{
 			Social.ReportProgress(achievementIDs[(zone*2)], Zone.ZoneCompletion(zone) * 100f, (bool success) => {  });
 			Social.ReportProgress(achievementIDs[(zone*2)+1], Zone.ZoneGoldCompletion(zone) * 100f, (bool success) => {  });

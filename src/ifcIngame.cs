@@ -653,16 +653,9 @@ public class ifcIngame : MonoBehaviour
             if (multiplayer)
             {
                 zoneMultiplayer.localScale = Vector3.one * Game2.instance.reflex_quad[0].GetPropSize();
-                string txt;
-                // Seven rounds per match in the label.
-                txt = Localization.GetText(5) + " " + Game2.instance.roundsDone + "/" + 7;
-                this.p1.Set(txt);
-                string txt1;
-                txt1 = Localization.GetText(6) + "  " + Game2.instance.p1_points;
-                this.p2.Set(txt1);
-                string txt2;
-                txt2 = Localization.GetText(6) + "  " + Game2.instance.p2_points;
-                this.p4.Set(txt2);
+                this.p1.Set(Localization.GetText(5) + " " + Game2.instance.roundsDone + "/" + Game2.duelRounds);
+                this.p2.Set(Localization.GetText(6) + "  " + Game2.instance.p1_points);
+                this.p4.Set(Localization.GetText(6) + "  " + Game2.instance.p2_points);
 
                 // The countdown shows only before the first round. CeilToInt makes 2.3 seconds
                 // remaining read "3".
@@ -966,20 +959,17 @@ public class ifcIngame : MonoBehaviour
             float max = Game2.instance.currentLevel.GetStarVal(2);
             float val = Game2.instance.GetVal();
 
-            // This local hides the s1 field; it is the star flag, not the Text.
-            bool s1 = false;
-
-            s1 = val >= Game2.instance.currentLevel.GetStarVal(0);
+            bool star1 = val >= Game2.instance.currentLevel.GetStarVal(0);
 
             b4.offsetMax = new Vector2(Mathf.Lerp(so4, 0, Mathf.InverseLerp(min, max, Game2.instance.GetVal())), b4.offsetMax.y);
             b5.offsetMin = new Vector2(Mathf.Lerp(-so5, 0, Mathf.InverseLerp(min, max, Game2.instance.GetVal())), b5.offsetMin.y);
 
             //Star was updated
-            if (st4.activeSelf != s1)
+            if (st4.activeSelf != star1)
             {
-                st4.SetActive(s1);
+                st4.SetActive(star1);
 
-                if (s1)
+                if (star1)
                 {
                     sto4.SetActive(true);
                     FullWave(sto4.GetComponent<Image>().color);
@@ -1140,7 +1130,7 @@ public class ifcIngame : MonoBehaviour
             }
             else if (Game2.instance.currentLevel.id == "z_survival")
             {
-                Record.RecordSyncResult n = Game2.instance.CloseZen();
+                Game2.instance.CloseZen();
             }
         });
     }
@@ -1180,7 +1170,7 @@ public class ifcIngame : MonoBehaviour
                 Interface.instance.survival1.InstaHide();
             }else if(Game2.instance.currentLevel.id == "z_survival")
             {
-                var a = Game2.instance.CloseZen();
+                Game2.instance.CloseZen();
             }
             else
             {
