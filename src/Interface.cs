@@ -165,8 +165,6 @@ public class Interface : MonoBehaviour
 		// bounce on entry and linear on exit.
 		float precut = Game2.instance.reflex_quad[0].GetOwnPlayfield().yMin;
 		float basePos = 9f;
-		float outPoint = Game2.instance.model_quad.GetPropSize()*(_p1?2f:-2f)+precut;
-		float axisTouch = Game2.instance.model_quad.GetPropSize()*(_p1?2f:-2f)-precut;
 		float total = _state;
 		if(!_out) total = Easing.Bounce.Out(_state);
 		else total = _state;
@@ -225,13 +223,13 @@ public class Interface : MonoBehaviour
     /// True while a slide is in its first 10%, a constellation animation is running, or the menu
     /// and zone transition is between 5% and 95%.
     /// </summary>
-    public bool onSwip {
+    public bool onSwipe {
         get{
-            bool state2 = rotTime/maxRotTime > 0.9f;
-            bool state3 = progressAnim > 0;
-            bool state4 = (gozonesTime / gozonesMaxTime) < .95f && (gozonesTime / gozonesMaxTime) > .05f;
+            bool slideStarting = rotTime/maxRotTime > 0.9f;
+            bool constellationAnim = progressAnim > 0;
+            bool zoneTransition = (gozonesTime / gozonesMaxTime) < .95f && (gozonesTime / gozonesMaxTime) > .05f;
 			
-			return state2 || state3 || state4;
+			return slideStarting || constellationAnim || zoneTransition;
         }
     }
     public float gozonesState {
@@ -241,7 +239,7 @@ public class Interface : MonoBehaviour
     }
 
 	public void GoOptions() {
-		if(Interface.instance.onSwip) return;
+		if(Interface.instance.onSwipe) return;
 		if(options.showing) {
 			options.Hide();
 			Analytics.OptionsButton(Analytics.OptionsButtons.Exit);
@@ -334,7 +332,7 @@ public class Interface : MonoBehaviour
 		return lockmode;
 	}
 	public void CheckConst(int _level) {
-		for(int i = 0;i < 5;++i) {
+		for(int i = 0;i < Zone.maxZones;++i) {
 			// The value matches only the last level of a zone, so completing it starts the
 			// constellation animation.
 			if(_level == Zone.ZoneIndex(i)+Zone.ZoneCount(i)-1) progressAnim = 3.5f;
@@ -359,7 +357,7 @@ public class Interface : MonoBehaviour
 
     void OnApplicationPause (bool _pauseStatus) {
 		if(!_pauseStatus) {
-			Analytics.ResturnFromBackground();
+			Analytics.ReturnFromBackground();
 
 		}
 	}
@@ -432,7 +430,7 @@ public class Interface : MonoBehaviour
 		}
 
         Screen.fullScreen = true;
-        ManageUverveil();
+        ManageUberveil();
 		logoRenderer.material.SetFloat("_Offset",menuT.position.y);
 		bool state = !popupResult.gameObject.activeSelf && !premium.gameObject.activeSelf && !ifcRate.gameObject.activeSelf && !credits.gameObject.activeSelf && !survival1.gameObject.activeSelf && !ingame.gameObject.activeSelf && !popupBattleResult.gameObject.activeSelf && (!currentPremiumLabel || !zoneScreen);
 		if(optionsButton.activeSelf != state) optionsButton.SetActive(state);
@@ -448,10 +446,10 @@ public class Interface : MonoBehaviour
 						 !ifcOptions.deployed && gozonesTime/gozonesMaxTime > 0.9f; 
 
 		bool alternative = !premium.gameObject.activeSelf && !popupResult.gameObject.activeSelf && !ifcRate.gameObject.activeSelf;
-		bool goAway = pos != 0 && !ingameObject.activeSelf && alternative;
-		if(zonesT.gameObject.activeSelf != goAway) zonesT.gameObject.SetActive(goAway);
-		bool goAwayMenu = alternative && pos != 1 && !Game2.instance.inGame  && !ingame.isActiveAndEnabled && !popupBattleResult.gameObject.activeSelf;
-		if(menuT.gameObject.activeSelf != goAwayMenu) menuT.gameObject.SetActive(goAwayMenu);
+		bool zonesShown = pos != 0 && !ingameObject.activeSelf && alternative;
+		if(zonesT.gameObject.activeSelf != zonesShown) zonesT.gameObject.SetActive(zonesShown);
+		bool menuShown = alternative && pos != 1 && !Game2.instance.inGame  && !ingame.isActiveAndEnabled && !popupBattleResult.gameObject.activeSelf;
+		if(menuT.gameObject.activeSelf != menuShown) menuT.gameObject.SetActive(menuShown);
 
 		bool right = m_currentZone < 4;
 		bool left = m_currentZone != 0;
@@ -463,7 +461,7 @@ public class Interface : MonoBehaviour
 		MelvovexAudio.sfxVolume = Mathf.Clamp(MelvovexAudio.sfxVolume+(Options.sound.content && !Publi.onVideo? 1f : -1f)*Time.deltaTime, float.Epsilon, 1f);
 
 		if(IfcZone.zoneInstances != null) {
-			for(int i =0;i < 5;++i) {
+			for(int i =0;i < Zone.maxZones;++i) {
 				if(IfcZone.zoneInstances[i] != null) {
 					bool full = false;
 					Transform tr = IfcZone.zoneInstances[i].transform;
@@ -475,7 +473,7 @@ public class Interface : MonoBehaviour
 				}			
 			}
 		}
-		if(goAway && progressAnim > 0) {
+		if(zonesShown && progressAnim > 0) {
 			ManageConstellationAnim();
 		}
 
@@ -485,8 +483,7 @@ public class Interface : MonoBehaviour
 		if(rotTime > 0 && !onDrag) {
 			rotTime = Mathf.Clamp(rotTime-Time.deltaTime, 0, float.MaxValue);
 			float percentage = Easing.Elastic2.Out(1-rotTime/maxRotTime);
-			float rot = (1-percentage)*originalRot + (percentage)*targetRot;
-			zonesXpos = rot;
+			zonesXpos = (1-percentage)*originalRot + (percentage)*targetRot;
 		} else if(rotTime <= 0 && !onDrag) {
 			originalRot = targetRot = zonesXpos = m_currentZone*zdist;
 		} 
@@ -544,8 +541,8 @@ public class Interface : MonoBehaviour
 			MelvovexAudio.WEvent("campaign_transition_up",0,1,1);
 		}
 
-		bool goAwayMainMoreGames = !survival1.gameObject.activeSelf && gozonesTime < 0.2f && !zoneScreen;
-		if(mainMenuMoreGames.activeSelf != goAwayMainMoreGames) mainMenuMoreGames.SetActive(goAwayMainMoreGames);
+		bool moreGamesShown = !survival1.gameObject.activeSelf && gozonesTime < 0.2f && !zoneScreen;
+		if(mainMenuMoreGames.activeSelf != moreGamesShown) mainMenuMoreGames.SetActive(moreGamesShown);
 
 		//Posición vertical
 		float offset = menuT.position.y - zonesT.position.y;
@@ -594,7 +591,7 @@ public class Interface : MonoBehaviour
 	/// The veil fades in over uberVeilTime, runs the action when it ends, and then fades out. With
 	/// a zero fade-in, the action runs when the fade-out ends instead.
 	/// </summary>
-	public void ManageUverveil(bool _update = true) {
+	public void ManageUberveil(bool _update = true) {
 		if(uberVeilTime > 0) {
 			if(_update) uberVeilTime -= Time.deltaTime;
 			uberVeil.color = new Color(uberVeil.color.r,uberVeil.color.g,uberVeil.color.b,1-uberVeilTime/maxUberVeilTime);
@@ -620,7 +617,7 @@ public class Interface : MonoBehaviour
 		uberVeilAction = _action;
 		uberVeil.color = _color;
 		// With false, the first colour and alpha are applied at once without taking any time off.
-		ManageUverveil(false);
+		ManageUberveil(false);
 	}
 	public void Multiplayer() {
 		MelvovexAudio.WEvent("click_positive",0,1,1);

@@ -407,8 +407,6 @@ public static class Octahedron
                 }
                 else if (task.IsCompleted)
                 {
-                    DataSnapshot snapshot = task.Result;
-
                     // SI existÃ­a ya la id nos pillamos la asociada, si no hay que crear una de cero
                     if (task.Result.Value != null)
                     {

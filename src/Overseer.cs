@@ -46,7 +46,7 @@ public class Overseer : MonoBehaviour
 
 		if(cubi == null) // Si no hay ninguno creamos uno
 		{
-			GameObject go = (GameObject)Instantiate(instance.cubiPrefab);
+			GameObject go = Instantiate(instance.cubiPrefab);
 			cubi = go.GetComponent<CubiInstance>();
 			cubi.active = true;
 			instance.cubis.Add(cubi); // Lo a√±adimos al pool
