@@ -93,20 +93,20 @@ public class IfcZone : MonoBehaviour {
         // distance.
         v.z = buttons [0].transform.position.z;
 
-        int max = -1;
-        float maxValue = float.MaxValue;
+        int nearest = -1;
+        float nearestSqrD = float.MaxValue;
 
         for( int i=0; i<buttons.Length; i++ ){
             if( buttons[i].interactable ){
                 float sqrD = Vector3.SqrMagnitude( v - buttons[i].transform.position );
-                if( sqrD < 1.5f && sqrD < maxValue ){
-                    maxValue = sqrD;
-                    max = i;
+                if( sqrD < 1.5f && sqrD < nearestSqrD ){
+                    nearestSqrD = sqrD;
+                    nearest = i;
                 }
             }
         }
-        if( max >= 0 ){
-            buttons[max].Click();
+        if( nearest >= 0 ){
+            buttons[nearest].Click();
         }
     }
 
@@ -203,8 +203,7 @@ public class IfcZone : MonoBehaviour {
             zoneInstances = new IfcZone[12];
             unionObjects = new List<Union>(50);
             levelObjects = new List<ifcLevel>(50);
-            GameObject go = transform.parent.GetChild(0).gameObject;
-            levelTemplate = go;
+            levelTemplate = transform.parent.GetChild(0).gameObject;
 
             ttext1 = transform.parent.GetChild(1).GetComponent<LocalizedText>();
             ttext2 = transform.parent.GetChild(2).GetComponent<LocalizedText>();
@@ -331,8 +330,8 @@ public class IfcZone : MonoBehaviour {
         }
 
         ttext.Set(ConstellationName(zoneIndex));
-        bool understood = Zone.ZoneUnlocked(zoneIndex);
-        if( !understood ){
+        bool unlocked = Zone.ZoneUnlocked(zoneIndex);
+        if( !unlocked ){
             starsLeft.Setup( zoneIndex, starsleftAnchor.position, invertStarsleft );
         } else {
             starsLeft.Hide();
@@ -347,11 +346,11 @@ public class IfcZone : MonoBehaviour {
             bool onlyOne = false;
             // The first level of the first zone can always be played, even for a new profile.
             bool avail = (Profile.currentProfile.level.content >= zone.levelIndex + i) || (onlyOne) || (zone.levelIndex == 0 && i == 0);
-            buttons[i].Refresh( understood && (avail || onlyOne), false, lastAvail );
+            buttons[i].Refresh( unlocked && (avail || onlyOne), false, lastAvail );
         }
         
         if( ilevel >= zone.levelIndex && ilevel < zone.levelIndex + zone.levelCount ){
-            buttons[ ilevel - zone.levelIndex ].Refresh( understood, understood, lastAvail );
+            buttons[ ilevel - zone.levelIndex ].Refresh( unlocked, unlocked, lastAvail );
         }
 
         for( int i=0; i<unions.Count; i++ ){
@@ -406,11 +405,11 @@ public class IfcZone : MonoBehaviour {
         }        
     }
 
-    public void ClickZone( int _zone, int _zone2 ){
+    public void ClickZone( int _levelLocal, int _zone ){
         MelvovexAudio.WEvent( "click_positive", 0, 1, 1 );
-        StartLevel( Zone.ZoneIndex( _zone2 ) + _zone );
+        StartLevel( Zone.ZoneIndex( _zone ) + _levelLocal );
 
-        if( _zone == 0 && _zone2 == 0 ){
+        if( _levelLocal == 0 && _zone == 0 ){
             Analytics.BajarCampanaButton( Analytics.CampanaButtons.Nivel1 );
         }
     }

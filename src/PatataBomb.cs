@@ -67,16 +67,14 @@ public class PatataBomb : MonoBehaviour
 			CubiInstance c = Game2.instance.reflex_quad[i].instances[x * Game2.instance.reflex_quad[i].original.height + y];
 			Vector3 p = c.transform.position;
 			Vector3 p2 = Game2.instance.reflex_quad[i2].instances[x2 * Game2.instance.reflex_quad[i2].original.height + y2].transform.position;
-			Vector3 s = p2;
-			s = p2;
 			// t runs from 0 to 1 as patataTransition counts down to 0, taking the marker from the
 			// old cell to the new one.
 			float t = 1f - Game2.instance.currentDrawing.patataTransition / Game2.instance.currentDrawing.patataTransitionMax;
-			transform.position = Vector3.Lerp(s, p, t);
+			transform.position = Vector3.Lerp(p2, p, t);
 			// Base scale grows from 1 to 2 as the remaining bomb time falls to 0.
-			float time = Mathf.Lerp(1f, 2f, 1f - Game2.instance.currentDrawing.patataTime / Game2.instance.currentDrawing.patataTimeMax);
+			float baseScale = Mathf.Lerp(1f, 2f, 1f - Game2.instance.currentDrawing.patataTime / Game2.instance.currentDrawing.patataTimeMax);
 			float extra = ac.Evaluate(t);
-			transform.localScale = Vector3.one * time * extra; // see the extra scale tho
+			transform.localScale = Vector3.one * baseScale * extra; // see the extra scale tho
 			transform.localRotation = c.transform.localRotation;
 		}
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// Reward notice; mode picks the text and whether the crown and sceptre show.
+/// Reward notice; premium picks the text and whether the crown and sceptre show.
 /// </summary>
 public class PopupPremReward : PopUp
 {
@@ -13,14 +13,14 @@ public class PopupPremReward : PopUp
 
     public static PopupPremReward instance;
 
-    bool mode;
+    bool premium;
 
     /// <summary>
-    /// Set mode before Show, because Show reads it. A plain Show() call keeps the last mode.
+    /// Set premium before Show, because Show reads it. A plain Show() call keeps the last one.
     /// </summary>
     public void Show(bool _premium)
     {
-        mode = _premium;
+        premium = _premium;
         Show();
     }
 
@@ -34,17 +34,17 @@ public class PopupPremReward : PopUp
         maxTimeTransition = 1f;
         maxTimeTransitionExit = maxTimeTransition;
 
-        mainText.Set(Localization.GetText("interface", mode ? 64 : 63));
+        mainText.Set(Localization.GetText("interface", premium ? 64 : 63));
 
-        novaCrown.SetActive(mode);
-        novaScepter.SetActive(mode);
+        novaCrown.SetActive(premium);
+        novaScepter.SetActive(premium);
 
         base.Show();
     }
 
     public override void EnterAnim(float _prog)
     {
-        float vel = banners[1].rect.width;
+        float width = banners[1].rect.width;
         float t = maxTimeTransition - timeTransition;
 
         for (int i = 0; i < banners.Length; i++)
@@ -53,7 +53,7 @@ public class PopupPremReward : PopUp
             p = Easing.Quartic.Out(p);
 
             Vector3 pos = banners[i].localPosition;
-            pos.x = Mathf.Lerp(showing ? -vel : 0, showing ? 0 : vel, p);
+            pos.x = Mathf.Lerp(showing ? -width : 0, showing ? 0 : width, p);
             banners[i].localPosition = pos;
         }
     }

@@ -66,8 +66,7 @@ public class PopupResult : PopUp {
         forwardHighlight.SetActive(_win);
         forwardHighlight2.SetActive(_win);
 
-        string yay = Localization.GetText(_win ? 11 : 12);
-        title.Set(yay);
+        title.Set(Localization.GetText(_win ? 11 : 12));
 
         currentStars = Game2.instance.currentLevel.Stars(Game2.instance.levelTime, Game2.instance.roundsDone);
 
@@ -101,8 +100,8 @@ public class PopupResult : PopUp {
                 best.Set(Localization.GetText(8) + " " + FormatTime(rec.time));
             }
 
-            // An average of 6000 s or more shows "?".
-            average.Set(Localization.GetText(10) + " " + (avg >= 6000 ? "?" : FormatTime(avg)));
+            // No average yet (noAverage) shows "?".
+            average.Set(Localization.GetText(10) + " " + (avg >= AverageSystem.noAverage ? "?" : FormatTime(avg)));
             Interface.instance.novaShare.CheckNova(AverageSystem.instance.GetPercent(Game2.instance.currentLevel.index, Game2.instance.levelTime));
         }
         else
@@ -125,14 +124,12 @@ public class PopupResult : PopUp {
         int mins = Mathf.Clamp(Mathf.FloorToInt(_seconds / 60f), 0, 99);
         int secs = Mathf.FloorToInt(_seconds % 60f);
 
-        string t = mins.ToString("00") + ":" + secs.ToString("00");
-
-        return t;
+        return mins.ToString("00") + ":" + secs.ToString("00");
     }
 
     public override void EnterAnim(float _prog)
     {
-        float vel = banners[1].rect.width;
+        float width = banners[1].rect.width;
         float t = maxTimeTransition - timeTransition;
 
         for (int i = 0; i < banners.Length; i++)
@@ -141,7 +138,7 @@ public class PopupResult : PopUp {
             p = Easing.Quartic.Out(p);
 
             Vector3 pos = banners[i].localPosition;
-            pos.x = Mathf.Lerp(showing ? -vel : 0, showing ? 0 : vel, p);
+            pos.x = Mathf.Lerp(showing ? -width : 0, showing ? 0 : width, p);
             banners[i].localPosition = pos;
         }
     }
@@ -266,13 +263,9 @@ public class PopupResult : PopUp {
 
         MelvovexAudio.WEvent("click_positive");
         endAction = EndAction.Continue;
-        Record rec = Profile.currentProfile.records[Game2.instance.currentLevel.index];
-        
         // A forced rate prompt comes before the premium offer; the premium offer also needs
         // profile level 4 or more.
-        bool rateing = Game2.instance.currentLevel.hasRate && !enteredRate;
-
-        if(rateing)
+        if(Game2.instance.currentLevel.hasRate && !enteredRate)
         {
             Interface.instance.StartUberveil(0.5f, 0.5f, ifcIngame.instance.pallete1[0], delegate ()
             {

@@ -253,8 +253,7 @@ public class ifcOptions : PopUp {
 
         GOActive(notifCheck, Options.notifs.content);
         notifst.text.color = Options.notifs.content ? Color.white : new Color(1f, 1f, 1f, 0.7f);
-        string notifsstring = Localization.GetText("interface", Options.notifs.content ? 61 : 62);
-        notifst.Set(notifsstring);
+        notifst.Set(Localization.GetText("interface", Options.notifs.content ? 61 : 62));
 
         string gcenterString = "Google Play Games";
         gameCenterTitle.text = gcenterString.ToUpper();
