@@ -78,24 +78,22 @@ public class Zone
     static public float ZoneCompletion(int _zone)
     {
         // Counts reached levels, clamped: level 12 in zone 1 gives (12 + 1 - 10) / 18 = 0.17.
-        float p = Mathf.Clamp01((Profile.currentProfile.level.content + 1 - Zone.ZoneIndex(_zone)) / (float)Zone.ZoneCount(_zone));
-        return p;
+        return Mathf.Clamp01((Profile.currentProfile.level.content + 1 - Zone.ZoneIndex(_zone)) / (float)Zone.ZoneCount(_zone));
     }
 
     static public float ZoneGoldCompletion(int _zone)
     {
         int golds = 0;
-        int zone = Zone.ZoneIndex(_zone);
+        int firstLevel = Zone.ZoneIndex(_zone);
         for (int i = 0; i < Zone.ZoneCount(_zone); i++)
         {
-            if(Profile.currentProfile.records[zone + i].stars >= 3)
+            if(Profile.currentProfile.records[firstLevel + i].stars >= 3)
             {
                 golds++;
             }
         }
 
-        float p = Mathf.Clamp01(golds / (float)Zone.ZoneCount(_zone));
-        return p;
+        return Mathf.Clamp01(golds / (float)Zone.ZoneCount(_zone));
     }
 
     static int[] starUnlocks;
@@ -179,21 +177,21 @@ public class Zone
         {
             return 0;
         }
-        bool end = false;
-        int accum = 0;
+        bool found = false;
+        int zone = 0;
 
-        while (!end && accum < 5)
+        while (!found && zone < maxZones)
         {
-            int zi = ZoneIndex(accum);
-            if(_level >= zi && _level < ZoneCount(accum) + zi)
+            int zi = ZoneIndex(zone);
+            if(_level >= zi && _level < ZoneCount(zone) + zi)
             {
-                end = true;
+                found = true;
             }
             else
             {
-                accum++;
+                zone++;
             }
         }
-        return accum;
+        return zone;
     }
 }

@@ -46,9 +46,9 @@ public class PopupPreLevel : PopUp {
     /// </summary>
     void MakeIcons(int _level)
     {
-        int[] aux = GetIcons(_level);
+        int[] iconCodes = GetIcons(_level);
 
-        int dif = aux.Length - icons.Count;
+        int dif = iconCodes.Length - icons.Count;
         for (int i = 0; i < dif; i++)
         {
             ifcIconGameplay go = Instantiate(icons[0].gameObject).GetComponent<ifcIconGameplay>();
@@ -61,12 +61,12 @@ public class PopupPreLevel : PopUp {
         }
         for (int i = 0; i < icons.Count; i++)
         {
-            if(i < aux.Length)
+            if(i < iconCodes.Length)
             {
-                icons[i].image.sprite = iconSprites[aux[i]];
-                icons[i].gameplay = aux[i];
+                icons[i].image.sprite = iconSprites[iconCodes[i]];
+                icons[i].gameplay = iconCodes[i];
                 // Codes below 4 get a 42 height, the rest 48.
-                icons[i].GetComponent<LayoutElement>().preferredHeight = aux[i] < 4 ? 42 : 48;
+                icons[i].GetComponent<LayoutElement>().preferredHeight = iconCodes[i] < 4 ? 42 : 48;
                 if (!icons[i].gameObject.activeSelf)
                 {
                     icons[i].gameObject.SetActive(true);
@@ -86,7 +86,7 @@ public class PopupPreLevel : PopUp {
     /// </summary>
     public override void EnterAnim(float _prog)
     {
-        float vel = banners[1].rect.width;
+        float width = banners[1].rect.width;
         float t = maxTimeTransition - timeTransition;
 
         for (int i = 0; i < banners.Length; i++)
@@ -95,7 +95,7 @@ public class PopupPreLevel : PopUp {
             p = Easing.Quartic.Out(p);
 
             Vector3 pos = banners[i].localPosition;
-            pos.x = Mathf.Lerp(showing ? -vel : 0, showing ? 0 : vel, p);
+            pos.x = Mathf.Lerp(showing ? -width : 0, showing ? 0 : width, p);
             banners[i].localPosition = pos;
         }
     }

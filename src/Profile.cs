@@ -71,9 +71,9 @@ public class Profile
 
     static long GetSeconds(System.DateTime date)
     {
-        System.DateTime aux = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
         // Seconds since the Unix epoch in UTC, truncated toward zero.
-        return (long)(date.ToUniversalTime() - aux).TotalSeconds;
+        return (long)(date.ToUniversalTime() - epoch).TotalSeconds;
     }
 
     static void CreateUser(bool _setCurrent = false)
@@ -121,14 +121,12 @@ public class Profile
     public Record.RecordSyncResult RefreshRecord(int _level, bool _win, int _rounds, float _time, int _errors)
     {
         // Primer ho mirem perquè no seran les mateixes estrelles segons li posis un nivell més, que s'ha d'actualitzar la variablç bz
-        bool addCache = (_win && records[_level].GetLevel().Stars(_time, _rounds) > 0);
+        bool passed = (_win && records[_level].GetLevel().Stars(_time, _rounds) > 0);
         Record.RecordSyncResult result = records[_level].UpdateRecord(_rounds, _time, _errors, true);
-        Analytics.FinishedCampaign(records[_level], addCache, _rounds, _time, _errors);
-
-        bool isNewBest = result == Record.RecordSyncResult.BestNew;
+        Analytics.FinishedCampaign(records[_level], passed, _rounds, _time, _errors);
 
         // Si ho ha guanyat, puja el nivell
-        if (addCache)
+        if (passed)
         {
             // Provem de pujar el nivell
             if (_level > level.content)

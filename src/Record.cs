@@ -10,8 +10,7 @@ public class Record
 		get
 		{
 			Level _l = GetLevel();
-			int _s = _l.Stars(this.time, this.rounds);
-			return _s;
+			return _l.Stars(this.time, this.rounds);
 		}
 	}
 	public float time
@@ -196,19 +195,19 @@ public class Record
 		return result;
 	}
 
-	public RecordSyncResult Compare(int _rounds, float _time, int _taps)
+	public RecordSyncResult Compare(int _rounds, float _time, int _errors)
 	{
 		RecordSyncResult result = RecordSyncResult.Same;
 
 		// Calculate stars
 		Level l = GetLevel();
-		int _diff = l.Stars(_time, _rounds);
+		int newStars = l.Stars(_time, _rounds);
 		int cur = this.stars;
-		if (_diff > cur)
+		if (newStars > cur)
 		{
 			result = RecordSyncResult.BestNew;
 		}
-		else if (_diff < cur)
+		else if (newStars < cur)
 		{
 			result = RecordSyncResult.BestPrev;
 		}
@@ -216,11 +215,11 @@ public class Record
 		{
 			if (l.starValue == Level.StarValue.TotalTime)
 			{
-				result = Compare_Time_Errors(_rounds, _time, _taps, rounds, time, errors);
+				result = Compare_Time_Errors(_rounds, _time, _errors, rounds, time, errors);
 			}
 			else
 			{
-				result = Compare_Rounds_Time_Errors(_rounds, _time, _taps, rounds, time, errors);
+				result = Compare_Rounds_Time_Errors(_rounds, _time, _errors, rounds, time, errors);
 			}
 		}
 		

@@ -80,7 +80,7 @@ public class ifcLevel : MonoBehaviour
     {
         // Levels from index 76 up are always shown locked and inactive, whatever the caller
         // passes.
-        if (level >= 76)
+        if (level >= Zone.maxLe)
         {
             _unlocked = false;
             _active = false;
@@ -105,7 +105,7 @@ public class ifcLevel : MonoBehaviour
             // The label is one-based, so level index 0 reads "1".
             int[] digits = NumToDigits(level + 1);
             float totalWidth = 0f;
-            float fontSize = 1.3f;
+            float fontSize;
 
             for (int i = 0; i < textSprites.Length; i++)
             {

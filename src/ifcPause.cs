@@ -66,11 +66,11 @@ public class ifcPause : MonoBehaviour {
     /// </summary>
     void Refresh()
     {
-        int index = Zone.ZoneIndexForLevel(Game2.instance.currentLevel.index);
+        int zoneIndex = Zone.ZoneIndexForLevel(Game2.instance.currentLevel.index);
 
         if (Game2.instance.currentLevel.index >= 0)
         {
-            title.Set(IfcZone.ConstellationName(index));
+            title.Set(IfcZone.ConstellationName(zoneIndex));
             backText.Set(Localization.GetText("interface", 37));
             subtitle.Set(Localization.GetText(1) + " " + (Game2.instance.currentLevel.index + 1).ToString());
         }
@@ -95,13 +95,13 @@ public class ifcPause : MonoBehaviour {
             subtitle.gameObject.SetActive(Game2.instance.currentLevel.index >= 0);
         }
 
-        title.text.color = Interface.instance.contColors[index];
+        title.text.color = Interface.instance.contColors[zoneIndex];
 
         ColorBlock cb = button.colors;
-        cb.normalColor = Interface.instance.contColors[index];
-        cb.highlightedColor = Interface.instance.contColors[index];
+        cb.normalColor = Interface.instance.contColors[zoneIndex];
+        cb.highlightedColor = Interface.instance.contColors[zoneIndex];
 
-        cb.pressedColor = pressedColors[index];
+        cb.pressedColor = pressedColors[zoneIndex];
         button.colors = cb;
 
         // The notime advice appears only from level index 2 on, with a running timer and notime
@@ -113,23 +113,23 @@ public class ifcPause : MonoBehaviour {
             adviceNotime.SetActive(hasNotimeAdvice);
         }
 
-        bool state = !(Game2.instance.currentLevel.index == -3);
-        if (backConst.activeSelf != state)
+        bool showBackConst = !(Game2.instance.currentLevel.index == -3);
+        if (backConst.activeSelf != showBackConst)
         {
-            backConst.SetActive(state);
+            backConst.SetActive(showBackConst);
         }
 
-        bool state2 = Game2.instance.currentLevel.index == -3;
-        if (rankingButton.activeSelf != state2)
+        bool showRanking = Game2.instance.currentLevel.index == -3;
+        if (rankingButton.activeSelf != showRanking)
         {
-            rankingButton.SetActive(state2);
+            rankingButton.SetActive(showRanking);
         }
 
         // The hint toggle is hidden on rounds that show numbers and on the first two levels.
-        bool state3 = !Game2.instance.currentRound.numbers && !(Game2.instance.currentLevel.index < 2);
-        if (hint.activeSelf != state3)
+        bool showHint = !Game2.instance.currentRound.numbers && !(Game2.instance.currentLevel.index < 2);
+        if (hint.activeSelf != showHint)
         {
-            hint.SetActive(state3);
+            hint.SetActive(showHint);
         }
 
         if (hintToggle.activeSelf != Options.hints.content)
@@ -146,13 +146,13 @@ public class ifcPause : MonoBehaviour {
         }
 
         // This toggle reads as on only when both music and sound are off.
-        bool state5 = !Options.music.content && !Options.sound.content;
-        if (colorhToggle.activeSelf != state5)
+        bool muted = !Options.music.content && !Options.sound.content;
+        if (colorhToggle.activeSelf != muted)
         {
-            colorhToggle.SetActive(state5);
+            colorhToggle.SetActive(muted);
         }
 
-        colorhText.color = state5 ? Color.white : new Color(1f, 1f, 1f, 0.7f);
+        colorhText.color = muted ? Color.white : new Color(1f, 1f, 1f, 0.7f);
     }
 
     public void SetToggle()
